@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class PositionSwitcher_Platform : PositionSwitcher
+{
+    public LayerMask layerMask;
+
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+    public override void Activate()
+    {
+        base.Activate();
+    }
+
+    public override void Absorb()
+    {
+        base.Absorb();
+        Debug.Log("ouooiou");
+    }
+
+    public override void UpdateTransform()
+    {
+        RaycastHit hit;
+
+        // Casts down from just above the player; if the player stands on this block it refuses to
+        // move and shows a notice.
+        if (Physics.Raycast(Player.Instance.GetTransform.position + Vector3.up * 1, Vector3.down, out hit, 2, layerMask))
+        {
+            if(hit.collider.gameObject == this.gameObject)
+            {
+                string str = LanguageManager.Instance.GetContent("_ingame_samePlatform");
+                PopupInfo.Instance.Display(str, this.transform, 1);
+                return;
+            }
+        }
+
+        LightSource.Instance.SetOnPlayer();
+        base.UpdateTransform();
+    }
+}
