@@ -118,6 +118,15 @@ public class GaleryMenu : Displayable
         }
     }
 
+    private void Update()
+    {
+        // On mobile, Update does nothing.
+        if (Application.isMobilePlatform == false)
+        {
+            UpdateDesktop();
+        }
+    }
+
     /// <summary>
     /// Left/right comes from the stick beyond ±0.2 or from buttons, and Submit opens the selected
     /// gallery. Nothing happens while hidden.

@@ -17,6 +17,12 @@ public class Gem : MonoBehaviour
         _boxCollider = GetComponent<BoxCollider>();
         _source = GetComponentInChildren<AudioSource>();
 
+        // A gem restored from the save is picked up before its Start and stays held.
+        if (GemManager.Instance.gems.Contains(this))
+        {
+            _boxCollider.enabled = false;
+            return;
+        }
         EnablePickUp();
     }
 

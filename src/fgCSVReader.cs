@@ -96,8 +96,9 @@ public class fgCSVReader
             {
                 line.Add(cell.ToString());
                 cell.Length = 0;
-                // A record ends on an unquoted newline or at end of input.
-                if (current == '\n' || index == length)
+                // A record ends on an unquoted newline or at end of input; after a final comma the
+                // flush below adds the empty last cell.
+                if (current == '\n' || (index == length && current != ','))
                 {
                     line_reader(lineIndex++, line);
                     line.Clear();
