@@ -158,6 +158,10 @@ public static partial class Scenes
         swarm.center = center;
         swarm.amount = amount;
         swarm.sampleMeshMaterial = material;
+        // Tuned as a scene would be: tight rings that turn back quickly to their centre.
+        swarm.targetSpeed = 20;
+        swarm.minDistance = 0.1f;
+        swarm.maxDistance = 0.25f;
     }
 
     /// <summary>A gem: its swarm (added first, since Gem.Start uses the swarm's arrays), the gem,
@@ -183,6 +187,7 @@ public static partial class Scenes
         go.tag = "Player";
         go.layer = IgnoreRaycastLayer;
         Box(go, new Vector3(0.6f, 1, 0.6f), true).center = new Vector3(0, 0.55f, 0);
+        go.AddComponent<UnityEngine.AI.NavMeshAgent>();
         var player = go.AddComponent<Player>();
         player.meshTransform = Place(Obj("Mesh", go.transform), new Vector3(0, 0.5f, 0)).transform;
         player.fallLayerMask = 1 << MapLayer;

@@ -138,7 +138,9 @@ public class TouchManager : MonoBehaviour
         if (GetEnterTouch())
         {
             // A press on an activable is handled by the activable, which unpauses walking when it
-            // is done; the ground point under the press is kept for it.
+            // is done; the ground point under the press is kept for it. A new press elsewhere
+            // walks again.
+            paused = false;
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, 1000f) && hit.collider.GetComponentInParent<Activable>() != null)
             {

@@ -52,6 +52,17 @@ public class TrailBoids : Boids
     }
 
     /// <summary>
+    /// A warp restarts the trail where the swarm lands, so followers don't walk back to where it
+    /// left.
+    /// </summary>
+    public override void SetPosition(Vector3 p)
+    {
+        trailPoints.Clear();
+        trailPoints.Add(p);
+        base.SetPosition(p);
+    }
+
+    /// <summary>
     /// Restarts the trail with a single point at the center; ResetTrail sends the followers to it,
     /// since their old indexes may be past the new end.
     /// </summary>

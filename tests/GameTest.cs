@@ -19,8 +19,9 @@ public abstract class GameTest
         LoadingManager.showCredits = false;
         LoadingManager.lanchesLevelForFirstTime = false;
         Scenes.Register();
-        // A pointer move on the first frame puts the desktop input mode back on Mouse.
-        Engine.SetMouse(new Vector2(1, 1));
+        // The desktop input mode is remembered across scenes: each test starts on Mouse.
+        typeof(TouchManager).GetField("lastDesktopMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .SetValue(null, TouchManager.Mode.Mouse);
     }
 
     protected static void Open(string scene, float seconds = 1.5f)

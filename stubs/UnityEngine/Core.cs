@@ -229,13 +229,21 @@ namespace UnityEngine.SceneManagement
         static AsyncOperation loading;
 
         public static Scene GetActiveScene() { return active; }
-        public static void LoadScene(string sceneName) { pending = sceneName; }
+        static bool Known(string sceneName)
+        {
+            if (Engine.scenes.ContainsKey(sceneName)) return true;
+            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+            return false;
+        }
+
+        public static void LoadScene(string sceneName) { if (Known(sceneName)) pending = sceneName; }
         public static void LoadScene(int sceneBuildIndex)
         {
             pending = Engine.scenes.First(s => s.Value.Key == sceneBuildIndex).Key;
         }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
+            if (!Known(sceneName)) return null;
             loading = new AsyncOperation { scene = sceneName };
             return loading;
         }
