@@ -304,6 +304,28 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
+    // Rule: on mobile the wave is charged by two fingers held and fired when they lift.
+    [Fact]
+    public void OnMobileTwoFingersChargeTheWaveAndLiftingThemFiresIt()
+    {
+        Engine.mobile = true;
+        Open("Level_Molnar");
+        TakeGem(0);
+        var boids = Player.Instance.boids;
+        Vector2 finger = new Vector2(960, 300);
+        Engine.SetMouse(finger);
+        Engine.Press("mouse0");
+        Engine.SetTouches(finger, finger + new Vector2(200, 0));
+        Run(1);
+        Assert.True(boids.waveActive);
+
+        Engine.SetTouches();
+        Engine.Release("mouse0");
+        Run(0.4f);
+        Assert.InRange(boids.waveDistance, 1, 2);
+        Assert.Empty(Engine.errors);
+    }
+
     // 20 Swarms
     [Fact]
     public void SwarmsOrbitTheirCentreFollowTheTrailAndFade()

@@ -41,8 +41,14 @@ public class MenuTests : GameTest
         Assert.True(GaleryMenu.Instance.visible);
         Assert.False(wheel.visible);
         Assert.True(Named("ReturnButton").activeSelf);
+        // Cancel bounces the return button; a second bounce during the first doesn't make its
+        // scale drift.
+        var back = Named("ReturnButton").transform;
+        Tap("Cancel");
+        Assert.True(back.localScale.x > 1.05f);
         Tap("Cancel");
         Run(0.6f);
+        Assert.Equal(Vector3.one, back.localScale);
         Assert.False(GaleryMenu.Instance.visible);
         Assert.True(wheel.visible);
         Assert.False(MenuManager.Instance.returnButton.activeSelf);

@@ -7,7 +7,6 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static int DOKill(this Component target) { return Tweener.Kill(target); }
-        public static int DOKill(this Material target) { return Tweener.Kill(target); }
 
         // Transform
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)

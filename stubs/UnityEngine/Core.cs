@@ -15,16 +15,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public Vector2 position;
-        public int fingerId;
-        public TouchPhase phase;
-    }
+    public enum KeyCode { K, L, P }
 
     public static class Input
     {
@@ -32,34 +23,24 @@ namespace UnityEngine
         static HashSet<string> now = new HashSet<string>(), before = new HashSet<string>();
         internal static Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static List<Vector2> touchPositions = new List<Vector2>();
-        static int touchesBefore;
         public static Vector3 mousePosition { get; internal set; }
 
         internal static void BeginFrame() { now = new HashSet<string>(held); }
         internal static void EndFrame()
         {
             before = now;
-            touchesBefore = touchPositions.Count;
         }
 
         public static bool GetButton(string name) { return now.Contains(name); }
         public static bool GetButtonDown(string name) { return now.Contains(name) && !before.Contains(name); }
         public static bool GetButtonUp(string name) { return !now.Contains(name) && before.Contains(name); }
-        public static bool GetKey(KeyCode key) { return GetButton(key.ToString()); }
         public static bool GetKeyDown(KeyCode key) { return GetButtonDown(key.ToString()); }
-        public static bool GetKeyUp(KeyCode key) { return GetButtonUp(key.ToString()); }
         public static bool GetMouseButton(int button) { return GetButton("mouse" + button); }
         public static bool GetMouseButtonDown(int button) { return GetButtonDown("mouse" + button); }
         public static bool GetMouseButtonUp(int button) { return GetButtonUp("mouse" + button); }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? Mathf.Clamp(v, -1, 1) : 0; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
 
         public static int touchCount { get { return touchPositions.Count; } }
-        public static Touch GetTouch(int index)
-        {
-            var phase = index >= touchesBefore ? TouchPhase.Began : TouchPhase.Moved;
-            return new Touch { position = touchPositions[index], fingerId = index, phase = phase };
-        }
     }
 
     public static class Screen
@@ -71,13 +52,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Logged(message + "", false); }
-        public static void LogWarning(object message) { Engine.Logged(message + "", false); }
         public static void LogError(object message) { Engine.Logged(message + "", true); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor, Switch, PS4, XboxOne }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public enum SystemLanguage { Chinese, English, French, Spanish, ChineseSimplified, ChineseTraditional, German, Italian, Japanese, Unknown }
 
@@ -173,13 +151,11 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
     }
 
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -237,10 +213,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) { if (Known(sceneName)) pending = sceneName; }
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            pending = Engine.scenes.First(s => s.Value.Key == sceneBuildIndex).Key;
-        }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             if (!Known(sceneName)) return null;

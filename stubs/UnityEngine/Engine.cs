@@ -113,7 +113,6 @@ namespace UnityEngine
         // ---- lifecycle, not for the host ----
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<GameObject> assets = new List<GameObject>();
-        internal static int sceneGeneration;
         internal static Dictionary<string, KeyValuePair<int, Action>> scenes = new Dictionary<string, KeyValuePair<int, Action>>();
         static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -310,7 +309,6 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out var entry)) throw new ArgumentException("Scene '" + name + "' is not registered");
             foreach (var g in objects.Where(g => g.transform.parent == null && !g.destroyed).ToList()) DestroyNow(g);
             destroyQueue.Clear();
-            sceneGeneration++;
             SceneManager.active = new Scene { name = name, buildIndex = entry.Key };
             entry.Value();
         }

@@ -71,7 +71,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
@@ -103,10 +102,6 @@ namespace UnityEngine
         {
             return Cast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Cast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             return Cast(new Ray(origin, direction), out RaycastHit hit, maxDistance, layerMask);
@@ -118,10 +113,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             return Cast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Cast(ray, out hitInfo, float.MaxValue, DefaultRaycastLayers);
         }
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -175,10 +166,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
         public Color backgroundColor;
-        public RenderTexture targetTexture;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public static Camera main

@@ -12,7 +12,6 @@ namespace UnityEngine
         public List<T> values = new List<T>();
         public Properties() { }
         public Properties(Properties<T> other) { names.AddRange(other.names); values.AddRange(other.values); }
-        public bool Has(string name) { return names.Contains(name); }
         public T Get(string name) { int i = names.IndexOf(name); return i < 0 ? default(T) : values[i]; }
         public void Set(string name, T value)
         {
@@ -55,7 +54,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { vectors.Set(name, value); }
         public float GetFloat(string name) { return floats.Get(name); }
         public void SetFloat(string name, float value) { floats.Set(name, value); }
-        public bool HasProperty(string name) { return vectors.Has(name) || floats.Has(name) || (name == "_MainTex" && mainTexture != null); }
     }
 
     public class MaterialPropertyBlock
@@ -77,20 +75,17 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { name = "", texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { name = "", texture = texture, rect = rect };
         }
     }
 
@@ -98,15 +93,11 @@ namespace UnityEngine
     {
         Vector3[] m_Vertices = new Vector3[0];
         Vector2[] m_UV = new Vector2[0];
-        int[] m_Triangles = new int[0];
         public Bounds bounds { get; set; }
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
-        public int vertexCount { get { return m_Vertices.Length; } }
         public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = (Vector2[])value.Clone(); } }
-        public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = (int[])value.Clone(); RecalculateBounds(); } }
         public void SetVertices(Vector3[] inVertices) { vertices = inVertices; }
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
         public void RecalculateBounds()
         {
             if (m_Vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -211,28 +202,22 @@ namespace UnityEngine
     {
         [SerializeField] Vector3[] m_Positions = new Vector3[2];
         public Color startColor = Color.white, endColor = Color.white;
-        public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             m_Positions[index] = position;
         }
-        public Vector3 GetPosition(int index) { return index >= 0 && index < m_Positions.Length ? m_Positions[index] : Vector3.zero; }
-        public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
     }
 
     public class TrailRenderer : Renderer
     {
         public float time = 5;
-        public bool emitting = true;
         public Color startColor = Color.white, endColor = Color.white;
-        public void Clear() { }
     }
 
     public class Light : Behaviour
     {
-        public Color color = Color.white;
-        public float intensity = 1, range = 10, spotAngle = 30;
+        public float spotAngle = 30;
     }
 
     public class ParticleSystem : Component
@@ -243,7 +228,6 @@ namespace UnityEngine
         // Play and Stop act on child systems too (Unity's withChildren default).
         public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = true; }
         public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
-        public void Emit(int count) { }
         public MainModule main { get { return new MainModule(this); } }
 
         public struct MainModule
@@ -263,17 +247,11 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        // Bools, triggers, floats and integers share one table of names; a trigger stays set until reset.
+        // Bools and triggers share one table of names; a trigger stays set.
         internal Properties<float> parameters = new Properties<float>();
-        public float speed = 1;
         public void SetBool(string name, bool value) { parameters.Set(name, value ? 1 : 0); }
         public bool GetBool(string name) { return parameters.Get(name) != 0; }
         public void SetTrigger(string name) { parameters.Set(name, 1); }
-        public void ResetTrigger(string name) { parameters.Set(name, 0); }
-        public void SetFloat(string name, float value) { parameters.Set(name, value); }
-        public float GetFloat(string name) { return parameters.Get(name); }
-        public void SetInteger(string name, int value) { parameters.Set(name, value); }
-        public int GetInteger(string name) { return (int)parameters.Get(name); }
     }
 
     public static class Gizmos
@@ -282,7 +260,6 @@ namespace UnityEngine
         public static Matrix4x4 matrix = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawRay(Ray r) { }
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
@@ -291,7 +268,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 }
