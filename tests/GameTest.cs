@@ -82,6 +82,11 @@ public abstract class GameTest
         Step();
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.2f)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
+    }
+
     protected static GameObject Named(string name)
     {
         return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).First(g => g.name == name);

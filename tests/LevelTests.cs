@@ -552,11 +552,6 @@ public class LevelTests : GameTest
 
     // ---- helpers ----
 
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.2f)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
-    }
-
     /// <summary>Puts the player on a gem of the level, then back at the start.</summary>
     static void TakeGem(int id)
     {

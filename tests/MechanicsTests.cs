@@ -607,11 +607,6 @@ public class MechanicsTests : GameTest, System.IDisposable
         Run(seconds);
     }
 
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.2f)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
-    }
-
     /// <summary>A tap on the activable, which gives it one gem; then its cool-down.</summary>
     static void Fill(Activable activable)
     {
