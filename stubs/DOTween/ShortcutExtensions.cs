@@ -60,8 +60,7 @@ namespace DG.Tweening
         }
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
-            return Tweener.To(target, () => target.color.a,
-                a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration, Mathf.Lerp);
+            return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
         public static Tweener DOFloat(this Material target, float endValue, string property, float duration)
         {
@@ -73,8 +72,7 @@ namespace DG.Tweening
         }
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return Tweener.To(target, () => target.color.a,
-                a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration, Mathf.Lerp);
+            return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
@@ -82,8 +80,7 @@ namespace DG.Tweening
         }
         public static Tweener DOFade(this Text target, float endValue, float duration)
         {
-            return Tweener.To(target, () => target.color.a,
-                a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration, Mathf.Lerp);
+            return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
@@ -92,6 +89,12 @@ namespace DG.Tweening
         public static Tweener DOTime(this TrailRenderer target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.time, v => target.time = v, endValue, duration, Mathf.Lerp);
+        }
+
+        // Tweens the alpha of a colour, leaving its other channels as they are.
+        static Tweener FadeColor(Object target, System.Func<Color> get, System.Action<Color> set, float endValue, float duration)
+        {
+            return Tweener.To(target, () => get().a, a => { var c = get(); c.a = a; set(c); }, endValue, duration, Mathf.Lerp);
         }
     }
 }
