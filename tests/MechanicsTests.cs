@@ -531,7 +531,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         mask.gameObject.AddComponent<SpriteMaskController>();
         var post = Add<PostProcessExample>(root);
         var mirror = At(root, new Vector3(0, 0, 10));
-        Add<MirrorReflectionScript>(mirror);
+        Mesh(Add<MirrorReflectionScript>(mirror).gameObject);
         var mirrorCamera = Add<MirrorCameraScript>(mirror);
         mirrorCamera.gameObject.AddComponent<Camera>();
         var orbit = Add<RotationTest>(root);
@@ -559,7 +559,6 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Equal(new Vector4(0, 0, 0.5f, 1), mask.sharedMaterial.GetVector("_CustomUVS"));
         Assert.False(post.enabled);
         Assert.False(mirrorCamera.GetComponent<Camera>().enabled);
-        mirrorCamera.RenderMirror(); // what the mirror's OnWillRenderObject asks; nothing renders here
         Vector3 main = Camera.main.transform.position;
         Near(new Vector3(main.x, main.y, 20 - main.z), mirrorCamera.transform.position, 0.01f);
         Assert.Equal(2, Vector3.Distance(orbit.rotateTarget.position, orbit.target.position), 3);

@@ -55,6 +55,10 @@ namespace UnityEngine
             foreach (var mb in Behaviours().ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "LateUpdate");
             onFrame?.Invoke();
+            // The main camera sees every enabled renderer (nothing is drawn).
+            foreach (var mb in Behaviours().ToList())
+                if (mb.started && mb.gameObject.activeInHierarchy && !mb.destroyed && mb.gameObject.components.OfType<Renderer>().Any(r => r.enabled))
+                    Send(mb, "OnWillRenderObject");
             RunRoutines(true);
             RunDestroys();
             SceneManager.FrameEnd();
