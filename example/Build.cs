@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -71,6 +72,20 @@ public static partial class Scenes
         var b = go.AddComponent<Button>();
         if (onClick != null) b.onClick.AddListener(onClick);
         return b;
+    }
+
+    /// <summary>An on-screen area whose pointer down and up call the given methods, as an
+    /// EventTrigger set in the editor does.</summary>
+    public static GameObject HoldArea(GameObject go, UnityAction down, UnityAction up)
+    {
+        var trigger = go.AddComponent<EventTrigger>();
+        foreach (var (id, call) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(data => call());
+            trigger.triggers.Add(entry);
+        }
+        return go;
     }
 
     public static CanvasGroup Panel(string name, Transform parent)

@@ -248,8 +248,15 @@ public static partial class Scenes
 
         // The on-screen hold button (mobile only; GameManager hides it elsewhere).
         var pause = UI("PauseButton", canvas, typeof(Image));
-        pause.AddComponent<PauseButton>().fillImage = UI("Fill", pause.transform).AddComponent<Image>();
-        manager.pauseButton_Obj = pause;
+        var pauseButton = pause.AddComponent<PauseButton>();
+        pauseButton.fillImage = UI("Fill", pause.transform).AddComponent<Image>();
+        manager.pauseButton_Obj = HoldArea(pause, pauseButton.OnPointerDown, pauseButton.OnPointerUp);
+
+        // A 10 s hold on this area toggles the fps panel.
+        HoldArea(UI("FpsArea", canvas, typeof(Image)), manager.OnPointerHold, manager.OnPointerUp);
+        var fps = Panel("FPS", canvas);
+        fps.gameObject.AddComponent<DisplayFPS>().fpsText = Label("Text", fps.transform);
+        manager.fpsGroup = fps.gameObject;
     }
 
     /// <summary>The in-level panels: tutorial popup, gem counter, joystick target, artwork prompt
@@ -265,6 +272,8 @@ public static partial class Scenes
         popup.group = UI("Group", popup.transform, typeof(Image));
         popup.iconImage = UI("Icon", popup.group.transform).AddComponent<Image>();
         popup.uiText = Label("Text", popup.group.transform);
+        var close = Button("CloseButton", popup.group.transform, popup.Hide);
+        close.gameObject.AddComponent<PlatformSpecificImage>().type = PlatformSpecificImage.Type.Cancel;
         popup.iconSprites = BlankSprites(icons);
         popup.iconSprites_Desktop = BlankSprites(icons);
         popup.iconSprites_Joystick = BlankSprites(icons);

@@ -33,6 +33,9 @@ public static partial class Scenes
         var back = TextButton("ReturnButton", canvas, "_menu_back", manager.BackToMainMenu);
         back.gameObject.AddComponent<CanvasGroup>();
         manager.returnButton = back.gameObject;
+        // The debug holds: 8 s on either area toggles its flag.
+        HoldArea(UI("DebugArtWorkArea", canvas, typeof(Image)), manager.DebugArtWork, manager.CancelArtworkDebug);
+        HoldArea(UI("WindowsDebugArea", canvas, typeof(Image)), manager.WindowsDebug, manager.CancelWindowsDebug);
 
         var main = Roll<MenuRoll_Main>("MenuRoll_Main", canvas, 6, root);
         main.visible = true;

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -64,7 +65,8 @@ public static class Program
                 Engine.Release("mouse0");
                 Engine.Step(frame);
                 break;
-            case "button": ClickButton(string.Join(" ", c.Skip(1))); Engine.Step(frame); break;
+            case "button": ClickButton(Shown(c, 2)); Engine.Step(frame); break;
+            case "holdui": HoldOnScreen(Shown(c, 3), F(c[2])); break;
             case "slider": Named(c[1]).GetComponent<Slider>().value = F(c[2]); Engine.Step(frame); break;
             case "print": Print(); break;
             case "quit": quit = true; break;
@@ -83,6 +85,28 @@ public static class Program
         Engine.Step(frame);
     }
 
+    /// <summary>An on-screen object held down for the given time (its EventTrigger's pointer down,
+    /// the frames, pointer up), as a finger does.</summary>
+    static void HoldOnScreen(GameObject go, float holdSeconds)
+    {
+        var trigger = go.GetComponent<EventTrigger>();
+        if (trigger == null) throw new ArgumentException(go.name + " takes no hold");
+        trigger.OnPointerDown(new PointerEventData());
+        Engine.Step(frame);
+        Engine.Run(holdSeconds, frame);
+        trigger.OnPointerUp(new PointerEventData());
+        Engine.Step(frame);
+    }
+
+    /// <summary>The Nth shown object named c[1] (as print shows it), N from c[index] or the first.</summary>
+    static GameObject Shown(string[] c, int index)
+    {
+        int n = c.Length > index ? int.Parse(c[index]) : 1;
+        var go = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == c[1] && !Hidden(t)).Skip(n - 1).FirstOrDefault();
+        if (go == null) throw new ArgumentException("no shown object named " + c[1] + (n > 1 ? " (" + n + ")" : ""));
+        return go.gameObject;
+    }
+
     static GameObject Named(string name)
     {
         var go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
@@ -96,9 +120,10 @@ public static class Program
         return new Vector2(p.x, p.y);
     }
 
-    static void ClickButton(string name)
+    static void ClickButton(GameObject go)
     {
-        var button = Named(name).GetComponent<Button>();
+        string name = go.name;
+        var button = go.GetComponent<Button>();
         if (button == null) throw new ArgumentException(name + " is not a button");
         // As in Unity, a hidden panel's CanvasGroup (interactable off) refuses the click too.
         bool blocked = !button.interactable || !button.gameObject.activeInHierarchy;

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -69,6 +70,17 @@ public abstract class GameTest
     {
         Vector3 p = Camera.main.WorldToScreenPoint(world);
         ClickScreen(new Vector2(p.x, p.y), hold);
+    }
+
+    /// <summary>Holds an on-screen object down (its EventTrigger) for the given time.</summary>
+    protected static void HoldOnScreen(string name, float hold)
+    {
+        var trigger = Named(name).GetComponent<EventTrigger>();
+        trigger.OnPointerDown(new PointerEventData());
+        Step();
+        Run(hold);
+        trigger.OnPointerUp(new PointerEventData());
+        Step();
     }
 
     protected static void Swipe(Vector2 from, Vector2 to)

@@ -57,6 +57,14 @@ public class LevelTests : GameTest
         Assert.True(Cover("Transition").alpha > 0.5f);
         Run(0.3f);
         Assert.Equal("Menu_Main", Scene);
+
+        // On mobile, the on-screen button opens it when held for a second.
+        Engine.mobile = true;
+        Open("Level_Molnar");
+        HoldOnScreen("PauseButton", 0.5f);
+        Assert.False(GameManager.Instance.menuGroup.activeSelf);
+        HoldOnScreen("PauseButton", 1.1f);
+        Assert.True(GameManager.Instance.menuGroup.activeSelf);
         Assert.Empty(Engine.errors);
     }
 
@@ -438,10 +446,15 @@ public class LevelTests : GameTest
         Assert.Equal(1, SaveManager.GetTuto(0));
         Run(2);
         Assert.True(TouchManager.Instance.locked);
-        Tap("Submit");
+        var close = Named("CloseButton");
+        Assert.Same(TouchManager.Instance.platformSpecificSprites_Close[1], close.GetComponent<Image>().sprite);
+        ClickButton("CloseButton");
         Run(1.1f);
         Assert.False(TouchManager.Instance.locked);
         Assert.False(popup.group.activeSelf);
+        Click(new Vector3(1, 0, 2)); // walking works again
+        Run(1.5f);
+        Near(new Vector3(1, 0, 2), Player.Instance.GetTransform.position);
 
         // In joystick mode the joystick text shows; a Hide trigger closes it.
         Stick(0, 0.5f);

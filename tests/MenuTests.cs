@@ -335,15 +335,10 @@ public class MenuTests : GameTest
     public void DebugHoldsToggleWithANoticeAndTheDebugPanelsShowLiveValues()
     {
         Open("Menu_Main");
-        var menu = MenuManager.Instance;
-        menu.DebugArtWork();
-        Run(7);
-        menu.CancelArtworkDebug(); // released too early
+        HoldOnScreen("DebugArtWorkArea", 7); // released too early
         Run(2);
         Assert.False(ArtWorkLoader.Instance.debugArtWork);
-        menu.DebugArtWork();
-        Run(8.1f);
-        menu.CancelArtworkDebug();
+        HoldOnScreen("DebugArtWorkArea", 8);
         Assert.True(ArtWorkLoader.Instance.debugArtWork);
         Assert.Equal("Debug Artwork activé", ArtWorkFeedback.Instance.uiText.text);
         Click("FeedbackReturnButton");
@@ -355,29 +350,23 @@ public class MenuTests : GameTest
         Assert.True(ArtWorkDescription.Instance.visible);
         try
         {
-            menu.WindowsDebug();
-            Run(8.1f);
+            HoldOnScreen("WindowsDebugArea", 8);
             Assert.True(ArtWorkLoader.debugWindows);
             Assert.Equal("Debug PC activé", ArtWorkFeedback.Instance.uiText.text);
             Click("FeedbackReturnButton");
             Run(0.6f);
-            menu.WindowsDebug();
-            Run(8.1f);
+            HoldOnScreen("WindowsDebugArea", 8);
             Assert.False(ArtWorkLoader.debugWindows);
             Assert.Equal("Debug PC désactivé", ArtWorkFeedback.Instance.uiText.text);
         }
         finally { ArtWorkLoader.debugWindows = false; }
 
         Open("Level_Molnar");
-        var game = GameManager.Instance;
-        var fpsGroup = Inactive("FPS");
-        var fps = fpsGroup.AddComponent<DisplayFPS>();
-        fps.fpsText = fpsGroup.AddComponent<Text>();
-        game.fpsGroup = fpsGroup;
-        game.OnPointerHold();
-        Run(game.fpsCheatDuration - 1);
+        var fpsGroup = GameManager.Instance.fpsGroup;
+        var fps = fpsGroup.GetComponent<DisplayFPS>();
+        HoldOnScreen("FpsArea", 9); // released too early
         Assert.False(fpsGroup.activeSelf);
-        Run(1.1f);
+        HoldOnScreen("FpsArea", 10);
         Assert.True(fpsGroup.activeSelf);
         Run(3);
         Assert.InRange(float.Parse(fps.fpsText.text.Replace("FPS : ", "")), 50, 51);

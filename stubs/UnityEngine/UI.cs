@@ -32,8 +32,39 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public class PointerEventData
+    public class BaseEventData
     {
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+    }
+
+    public enum EventTriggerType { PointerDown, PointerUp }
+
+    /// <summary>Calls the callbacks of its entries when the pointer goes down or up on its object.</summary>
+    public class EventTrigger : MonoBehaviour
+    {
+        [Serializable]
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var entry in triggers)
+                if (entry.eventID == id) entry.callback.Invoke(eventData);
+        }
     }
 }
 
