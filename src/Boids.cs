@@ -109,7 +109,7 @@ public class Boids : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs only once per component; later calls return at the inited check.
+    /// Runs once per component, and again after Reset; other calls return at the inited check.
     /// </summary>
     public void Init()
     {
@@ -155,6 +155,8 @@ public class Boids : MonoBehaviour
     public void Reset()
     {
         Destroy(parent);
+        inited = false;
+        BoidManager.Instance.RemoveBoid(this);
         Init();
         Show();
     }

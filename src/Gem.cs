@@ -17,8 +17,9 @@ public class Gem : MonoBehaviour
         _boxCollider = GetComponent<BoxCollider>();
         _source = GetComponentInChildren<AudioSource>();
 
-        // A gem restored from the save is picked up before its Start and stays held.
-        if (GemManager.Instance.gems.Contains(this))
+        // A gem already picked up (restored from the save to the player or to an activable) stays
+        // where it was given.
+        if (addedToGemCount)
         {
             _boxCollider.enabled = false;
             return;

@@ -93,6 +93,7 @@ public class GemManager : MonoBehaviour
 
                 newGem.transform.position = activable.transform.position;
                 newGem.id = i;
+                newGem.addedToGemCount = true;
 
                 activable.AddGem(newGem);
             }

@@ -18,29 +18,40 @@ public class PositionSwitcher_Platform : PositionSwitcher
         base.Activate();
     }
 
+    public override void Fill()
+    {
+        if (PlayerOnIt()) return;
+        base.Fill();
+    }
+
     public override void Absorb()
     {
+        if (PlayerOnIt()) return;
         base.Absorb();
         Debug.Log("ouooiou");
     }
 
     public override void UpdateTransform()
     {
+        LightSource.Instance.SetOnPlayer();
+        base.UpdateTransform();
+    }
+
+    bool PlayerOnIt()
+    {
         RaycastHit hit;
 
-        // Casts down from just above the player; if the player stands on this block it refuses to
-        // move and shows a notice.
+        // Casts down from just above the player; if the player stands on this block it refuses
+        // the gem, before any gem moves, and shows a notice.
         if (Physics.Raycast(Player.Instance.GetTransform.position + Vector3.up * 1, Vector3.down, out hit, 2, layerMask))
         {
             if(hit.collider.gameObject == this.gameObject)
             {
                 string str = LanguageManager.Instance.GetContent("_ingame_samePlatform");
                 PopupInfo.Instance.Display(str, this.transform, 1);
-                return;
+                return true;
             }
         }
-
-        LightSource.Instance.SetOnPlayer();
-        base.UpdateTransform();
+        return false;
     }
 }

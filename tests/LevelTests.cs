@@ -185,6 +185,8 @@ public class LevelTests : GameTest
         TapDoor(); // gives the first held gem, now gem 1
         Open("Level_Molnar");
         door = Named("Door").GetComponent<Door>();
+        Player.Instance.Warp(door.gems[0].transform.position); // touching it leaves it in the door
+        Run(1);
         Assert.Equal(new[] { 1 }, door.gems.Select(g => g.id));
         Assert.Equal(new[] { 0 }, GemManager.Instance.gems.Select(g => g.id));
         Assert.Equal(2, SaveManager.GetPickedUpGems());

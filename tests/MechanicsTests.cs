@@ -194,6 +194,9 @@ public class MechanicsTests : GameTest, System.IDisposable
         SwipeOn(switcher, new Vector2(100, 0));
         Assert.Equal(new Vector3(3, 0.5f, 2), switcher.transform.position);
         Assert.Equal(LanguageManager.Instance.GetContent("_ingame_samePlatform"), PopupInfo.Instance.uiText.text);
+        Assert.Single(GemManager.Instance.gems);
+        SwipeOn(switcher, new Vector2(-100, 0)); // taking back is refused too
+        Assert.Single(switcher.gems);
     }
 
     [Fact]

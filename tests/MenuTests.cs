@@ -398,7 +398,9 @@ public class MenuTests : GameTest
         Assert.Equal(boids.minMoveSpeed + "", sliders[(int)BoidInterface.TargetParameter.MinMovingSpeed].sliderText.text);
         sliders[(int)BoidInterface.TargetParameter.Amount].slider.value = 20;
         ui.Reset();
-        Assert.Equal(20, boids.amount);
+        Step();
+        Assert.Equal(20, Named("Boids_" + boids.center.name).transform.Cast<Transform>().Count());
+        Assert.Single(BoidManager.Instance.boids_List, boids);
         Tap("P");
         Assert.False(ui.group.activeSelf);
         Tap("P");
