@@ -22,10 +22,9 @@ public class MirrorCameraScript : MonoBehaviour
 
     public void RenderMirror()
     {
-        if (renderingMirror || mirrorCamera == null) return;
+        if (renderingMirror) return;
 
         Camera cam = Camera.main;
-        if (cam == null) return;
 
         // The mirror is a quad: its plane's normal is its local Z axis (the sign doesn't matter
         // for a reflection).

@@ -65,13 +65,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlaySound(AudioSource source, SoundType type)
     {
-        if (source == null || sounds == null || (int)type >= sounds.Length)
-            return;
-
         AudioClip[] clips = sounds[(int)type].clips;
-        if (clips == null || clips.Length == 0)
-            return;
-
         source.clip = clips[Random.Range(0, clips.Length)];
         source.Play();
     }
@@ -83,17 +77,11 @@ public class SoundManager : MonoBehaviour
 
     public void PlaySound(AudioClip[] clips)
     {
-        if (clips == null || clips.Length == 0)
-            return;
-
         PlaySound(clips[Random.Range(0, clips.Length)]);
     }
 
     public void PlayUISound(UISoundType type)
     {
-        if (uiClips == null || (int)type >= uiClips.Length)
-            return;
-
         PlayUISound(uiClips[(int)type]);
     }
 
@@ -104,9 +92,6 @@ public class SoundManager : MonoBehaviour
 
     void Play(AudioSource source, AudioClip clip)
     {
-        if (source == null || clip == null)
-            return;
-
         source.clip = clip;
         source.Play();
     }
@@ -118,18 +103,11 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void ChangeMusicIndex(int index, bool fadeOther)
     {
-        if (music_AudioSources == null || index < 0 || index >= music_AudioSources.Length)
-            return;
-
-        EnsureMusicOn();
         float volume = SaveManager.GetMusicVolume();
 
         for (int i = 0; i < music_AudioSources.Length; i++)
         {
             AudioSource track = music_AudioSources[i];
-            if (track == null)
-                continue;
-
             if (i == index)
             {
                 musicOn[i] = true;
@@ -166,36 +144,22 @@ public class SoundManager : MonoBehaviour
 
     void ApplyFXVolume(float volume)
     {
-        if (fx_AudioSource != null)
-            fx_AudioSource.volume = volume;
-        if (ui_AudioSource != null)
-            ui_AudioSource.volume = volume;
-        if (gem_AudioSource != null)
-            gem_AudioSource.volume = volume;
+        fx_AudioSource.volume = volume;
+        ui_AudioSource.volume = volume;
+        gem_AudioSource.volume = volume;
     }
 
     void ApplyMusicVolume(float volume)
     {
-        if (music_AudioSources == null)
-            return;
-
-        EnsureMusicOn();
         for (int i = 0; i < music_AudioSources.Length; i++)
         {
             AudioSource track = music_AudioSources[i];
             // Tracks faded out stay silent.
-            if (track == null || !musicOn[i])
+            if (!musicOn[i])
                 continue;
 
             track.DOKill();
             track.volume = volume;
         }
-    }
-
-    // Covers calls made before Start.
-    void EnsureMusicOn()
-    {
-        if (musicOn == null || musicOn.Length != music_AudioSources.Length)
-            musicOn = new bool[music_AudioSources.Length];
     }
 }

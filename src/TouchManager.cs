@@ -138,22 +138,12 @@ public class TouchManager : MonoBehaviour
         if (GetEnterTouch())
         {
             // A press on an activable is handled by the activable, which unpauses walking when it
-            // is done; the ground point under the press is kept for it. A new press elsewhere
-            // walks again.
+            // is done. A new press elsewhere walks again.
             paused = false;
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, 1000f) && hit.collider.GetComponentInParent<Activable>() != null)
             {
                 paused = true;
-                RaycastHit groundHit;
-                if (Physics.Raycast(ray, out groundHit, 1000f, groundLayerMask))
-                {
-                    pausePos = groundHit.point;
-                }
-                else
-                {
-                    pausePos = Player.Instance.GetTransform.position;
-                }
             }
         }
 

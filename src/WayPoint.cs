@@ -17,11 +17,6 @@ public class WayPoint : MonoBehaviour
     {
         Instance = this;
         _transform = GetComponent<Transform>();
-
-        if (spriteRenderer == null)
-        {
-            spriteRenderer = GetComponentInChildren<SpriteRenderer>();
-        }
     }
 
     public void SetPos(Vector3 p)

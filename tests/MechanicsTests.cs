@@ -717,6 +717,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         lines.lineRenderer1 = Add<LineRenderer>(feedback.transform);
         lines.lineRenderer2 = Add<LineRenderer>(feedback.transform);
         var switcher = Block(root, new Vector3(1.5f, 0.5f, 2)).AddComponent<T>();
+        switcher.gameObject.AddComponent<AudioSource>();
         switcher.blockerFeedback_Prefab = Engine.MakePrefab(feedback);
         switcher.blocker_AnchorParent = Path(root, new[] { 1.5f, 3, 4.5f, 6 }.Select(x => new Vector3(x, 0.5f, 2)).ToArray());
         return switcher;

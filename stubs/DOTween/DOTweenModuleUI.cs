@@ -5,10 +5,9 @@ namespace DG.Tweening
 {
     public static class DOTweenModuleUI
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Tweener.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration,
-                (a, b, t) => snapping ? new Vector2(Mathf.Round(Mathf.Lerp(a.x, b.x, t)), Mathf.Round(Mathf.Lerp(a.y, b.y, t))) : Vector2.Lerp(a, b, t));
+            return Tweener.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, Vector2.Lerp);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform { LinuxPlayer, Android }
 
-    public enum SystemLanguage { Chinese, English, French, Spanish, ChineseSimplified, ChineseTraditional, German, Italian, Japanese, Unknown }
+    public enum SystemLanguage { Chinese, English, French, Spanish, ChineseSimplified, ChineseTraditional, Unknown }
 
     public static class Application
     {
@@ -73,9 +73,6 @@ namespace UnityEngine
                     case "fr": return SystemLanguage.French;
                     case "en": return SystemLanguage.English;
                     case "es": return SystemLanguage.Spanish;
-                    case "de": return SystemLanguage.German;
-                    case "it": return SystemLanguage.Italian;
-                    case "ja": return SystemLanguage.Japanese;
                     case "zh": return c.Name.Contains("Hant") || c.Name.EndsWith("TW") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
                     case "iv": return SystemLanguage.English;
                     default: return SystemLanguage.Unknown;
