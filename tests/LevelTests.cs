@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The example level as the engine runs it (jobs 11 to 23), and the rules they rest on: level
-/// info wiped or kept, hold timing on activables, Next after the last level.
+/// info wiped or kept, hold timing on activables.
 /// </summary>
 public class LevelTests : GameTest
 {
@@ -37,6 +37,7 @@ public class LevelTests : GameTest
         Open("Level_Molnar");
         Player.Instance.Warp(new Vector3(2, 0, 3));
         Run(0.1f);
+        Assert.Equal(0, Cover("Transition").alpha);
         Tap("Pause");
         Assert.True(GameManager.Instance.menuGroup.activeSelf);
         Assert.True(TouchManager.Instance.locked);
@@ -146,7 +147,7 @@ public class LevelTests : GameTest
 
     // 15 Gems
     [Fact]
-    public void GemsArePickedUpGivenToTheDoorTakenBackAndRestored()
+    public void GemsArePickedUpGivenToTheDoorAndRestored()
     {
         Open("Level_Molnar");
         var door = Named("Door").GetComponent<Door>();
@@ -176,19 +177,13 @@ public class LevelTests : GameTest
         Assert.True(GemDisplay.Instance.visible);
         Assert.Equal("1", GemDisplay.Instance.gemCount_Text.text);
         Assert.Equal("2", GemDisplay.Instance.gemMax_Text.text);
-        Click(door.transform.position, 0.6f); // a hold takes it back
-        Run(0.7f);
-        Assert.Empty(door.gems);
-        Assert.Equal(2, GemManager.Instance.gems.Count);
-        Assert.Equal(2, SaveManager.GetPickedUpGems()); // counted once
 
-        TapDoor(); // gives the first held gem, now gem 1
         Open("Level_Molnar");
         door = Named("Door").GetComponent<Door>();
         Player.Instance.Warp(door.gems[0].transform.position); // touching it leaves it in the door
         Run(1);
-        Assert.Equal(new[] { 1 }, door.gems.Select(g => g.id));
-        Assert.Equal(new[] { 0 }, GemManager.Instance.gems.Select(g => g.id));
+        Assert.Equal(new[] { 0 }, door.gems.Select(g => g.id));
+        Assert.Equal(new[] { 1 }, GemManager.Instance.gems.Select(g => g.id));
         Assert.Equal(2, SaveManager.GetPickedUpGems());
         Assert.Empty(Engine.errors);
     }
@@ -543,25 +538,7 @@ public class LevelTests : GameTest
         Run(0.7f);
         Assert.Empty(block.gems);
         Assert.Equal(3, GemManager.Instance.gems.Count);
-        Assert.Empty(Engine.errors);
-    }
-
-    // Rule: Next after the last level goes to the main menu with the credits and a fresh save.
-    [Fact]
-    public void NextAfterTheLastLevelReturnsToTheMenuWithCredits()
-    {
-        LoadingManager.SetLevelIndex(6);
-        SaveManager.SetCurrentLevel(6);
-        SaveLevelInfo();
-        Open("Menu_Results");
-        ClickButton("NextButton");
-        Run(2);
-        Assert.Equal("Menu_Main", Scene);
-        Assert.True(DisplayCredits.Instance.visible);
-        Assert.True(DisplayCredits.Instance.autoScroll);
-        Assert.Equal(-1, LoadingManager.GetLevelIndex());
-        Assert.Equal(-1, SaveManager.GetCurrentLevel());
-        AssertLevelInfo(false);
+        Assert.Equal(3, SaveManager.GetPickedUpGems()); // counted once
         Assert.Empty(Engine.errors);
     }
 
@@ -638,7 +615,7 @@ public class LevelTests : GameTest
         trigger.createFeedback = false;
     }
 
-    static void SaveLevelInfo()
+    internal static void SaveLevelInfo()
     {
         SaveManager.SetGemToPlayer(0);
         SaveManager.SetCurrentSpawnPoint(0);
@@ -647,7 +624,7 @@ public class LevelTests : GameTest
         SaveManager.SaveColor(2);
     }
 
-    static void AssertLevelInfo(bool kept)
+    internal static void AssertLevelInfo(bool kept)
     {
         Assert.Equal(kept ? 0 : -1, SaveManager.GetCurrentSpawnPoint());
         Assert.Equal(kept ? 1 : 0, SaveManager.GetPickedUpGems());

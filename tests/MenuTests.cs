@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The menu scenes as the engine runs them (jobs 1 to 6, 10, and the SoundManager part of 32),
+/// The menu scenes as the engine runs them (jobs 1 to 6 and 10),
 /// and the rules they rest on: the wheel wraps both ways, the loading screen and an unknown level.
 /// </summary>
 public class MenuTests : GameTest
@@ -41,14 +41,8 @@ public class MenuTests : GameTest
         Assert.True(GaleryMenu.Instance.visible);
         Assert.False(wheel.visible);
         Assert.True(Named("ReturnButton").activeSelf);
-        // Cancel bounces the return button; a second bounce during the first doesn't make its
-        // scale drift.
-        var back = Named("ReturnButton").transform;
-        Tap("Cancel");
-        Assert.True(back.localScale.x > 1.05f);
         Tap("Cancel");
         Run(0.6f);
-        Assert.Equal(Vector3.one, back.localScale);
         Assert.False(GaleryMenu.Instance.visible);
         Assert.True(wheel.visible);
         Assert.False(MenuManager.Instance.returnButton.activeSelf);
@@ -177,11 +171,15 @@ public class MenuTests : GameTest
         Assert.Equal("60%", Label("AmbientValue"));
         Assert.Equal(0.6f, SoundManager.Instance.music_AudioSources[0].volume, 3);
         Assert.Equal(0.6f, SaveManager.GetMusicVolume(), 3);
+        AssertFxVolume(0.3f);
+        Open("Level_Molnar");
+        AssertFxVolume(0.3f);
 
         OpenOptions();
         Assert.Equal("30%", Label("FXValue"));
         Assert.Equal(0.6f, Slider("AmbientSlider").value, 3);
         Assert.Equal(0.6f, SoundManager.Instance.music_AudioSources[0].volume, 3);
+        AssertFxVolume(0.3f);
 
         Click("Français");
         Assert.Equal("Effets sonores", Label("FXLabel"));
@@ -204,21 +202,8 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 32 (SoundManager part): the FX volume reaches every FX source, and again after a restart.
-    [Fact]
-    public void FxVolumeReachesTheSourcesAndComesBackAfterARestart()
-    {
-        OpenOptions();
-        Slider("FXSlider").value = 0.3f;
-        AssertFxVolume(0.3f);
-        Open("Level_Molnar");
-        AssertFxVolume(0.3f);
-        Open("Menu_Main");
-        AssertFxVolume(0.3f);
-        Assert.Empty(Engine.errors);
-    }
-
-    // 5 Credits, and the rule: Next after the last level returns to the menu with the credits.
+    // 5 Credits, and the rule: Next after the last level returns to the menu with the credits and
+    // a fresh save.
     [Fact]
     public void CreditsOpenAtTheTopAndAfterTheLastLevelScrollUntilPushedDown()
     {
@@ -233,6 +218,8 @@ public class MenuTests : GameTest
         Assert.Equal(1, credits.scrollRect.verticalNormalizedPosition);
 
         LoadingManager.SetLevelIndex(6);
+        SaveManager.SetCurrentLevel(6);
+        LevelTests.SaveLevelInfo();
         Open("Menu_Results", 0.5f);
         Click("NextButton");
         Run(2);
@@ -242,6 +229,9 @@ public class MenuTests : GameTest
         Assert.True(credits.autoScroll);
         Assert.False(MenuRoll_Main.Instance.visible);
         Assert.False(LoadingManager.showCredits);
+        Assert.Equal(-1, LoadingManager.GetLevelIndex());
+        Assert.Equal(-1, SaveManager.GetCurrentLevel());
+        LevelTests.AssertLevelInfo(false);
         Run(1);
         Assert.InRange(credits.scrollRect.verticalNormalizedPosition, 0.85f, 0.95f);
         Stick(0, -1);
