@@ -75,7 +75,10 @@ public class Activable : MonoBehaviour
     public virtual void Start()
     {
         _transform = GetComponent<Transform>();
-        _audioSource = GetComponent<AudioSource>();
+        if (_audioSource == null)
+        {
+            _audioSource = GetComponent<AudioSource>();
+        }
         if (boxCollider == null)
         {
             boxCollider = GetComponent<BoxCollider>();
@@ -110,7 +113,7 @@ public class Activable : MonoBehaviour
     }
 
     /// <summary>
-    /// Both optional objects are switched off here, including activatableObject.
+    /// Switches activatableObject on and desactivableObject off.
     /// </summary>
     public virtual void Activate()
     {
@@ -119,7 +122,7 @@ public class Activable : MonoBehaviour
      
         if (activatableObject != null)
         {
-            activatableObject.SetActive(false);
+            activatableObject.SetActive(true);
         }
         if (desactivableObject != null)
         {

@@ -54,7 +54,7 @@ public class CameraAngleTrigger : MonoBehaviour {
 
             if (lookAtPlayer)
             {
-                lookAtTarget = Player.Instance.GetTransform;
+                CameraBehavior.Instance.targetLookAt = Player.Instance.GetTransform;
             }
             else if(lookAtTarget != null)
             {

@@ -51,6 +51,8 @@ public class FountainTrail : MonoBehaviour
         
         if (moving)
         {
+            // A path switched to a shorter one is run on from its last point.
+            index = Mathf.Min(index, fountain.currentPath.Length - 1);
             _transform.position = Vector3.MoveTowards(_transform.position, fountain.currentPath[index], speed * Time.deltaTime);
             if (Vector3.Distance(_transform.position, fountain.currentPath[index]) < distanceToTurn)
             {

@@ -132,6 +132,9 @@ public class GemDisplay : Displayable
             return;
         }
 
+        // A hide still fading out is cancelled.
+        CancelInvoke("HideDelay");
+        canvasGroup.DOKill();
         Show();
         canvasGroup.alpha = 1;
         Tween.Bounce(transform);

@@ -156,11 +156,11 @@ public class PopupInfo : MonoBehaviour
             LayoutRebuilder.ForceRebuildLayoutImmediate(vLayout.GetComponent<RectTransform>());
         }
 
-        // A zero or negative duration keeps the popup until input closes it; a positive one
-        // replaces any earlier timer.
+        // Any earlier timer is cancelled. A zero or negative duration keeps the popup until input
+        // closes it; a positive one sets a new timer.
+        CancelInvoke("Hide");
         if (duration > 0f)
         {
-            CancelInvoke("Hide");
             Invoke("Hide", duration);
         }
     }

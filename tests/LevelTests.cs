@@ -142,6 +142,15 @@ public class LevelTests : GameTest
         Run(3);
         Near(anchor.position, Camera.main.transform.position);
         Assert.True(Quaternion.Angle(anchor.rotation, Camera.main.transform.rotation) < 5);
+
+        // Set to look at the player, it turns the camera toward the player.
+        Player.Instance.Warp(new Vector3(0, 0, 3));
+        Run(0.2f);
+        angle.lookAtPlayer = true;
+        Player.Instance.Warp(new Vector3(3, 0, 3));
+        Run(3);
+        Assert.Same(Player.Instance.GetTransform, CameraBehavior.Instance.targetLookAt);
+        Assert.True(Vector3.Angle(new Vector3(3, 0, 3) - anchor.position, Camera.main.transform.forward) < 5);
         Assert.Empty(Engine.errors);
     }
 
@@ -177,6 +186,10 @@ public class LevelTests : GameTest
         Assert.True(GemDisplay.Instance.visible);
         Assert.Equal("1", GemDisplay.Instance.gemCount_Text.text);
         Assert.Equal("2", GemDisplay.Instance.gemMax_Text.text);
+        GemDisplay.Instance.Hide(); // shown again right after hiding, it stays
+        door.ShowGemDisplay();
+        Run(0.5f);
+        Assert.True(GemDisplay.Instance.visible && GemDisplay.Instance.canvasGroup.alpha == 1);
 
         Open("Level_Molnar");
         door = Named("Door").GetComponent<Door>();
@@ -453,12 +466,18 @@ public class LevelTests : GameTest
         Run(1.5f);
         Near(new Vector3(1, 0, 2), Player.Instance.GetTransform.position);
 
-        // In joystick mode the joystick text shows; a Hide trigger closes it.
+        // In joystick mode the joystick text shows, and a timed notice closed just before does not
+        // close it; a Hide trigger does.
+        Player.Instance.Warp(DoorFront);
+        Run(1);
+        TapDoor();
+        Tap("Submit");
         Stick(0, 0.5f);
         Player.Instance.Warp(new Vector3(4, 0, 1.2f));
         Run(0.5f);
         Assert.Equal(LanguageManager.Instance.GetContent("JOYSTICK_TUTO_Level_CentrePompidou_2"), popup.uiText.text);
-        Assert.True(TouchManager.Instance.locked);
+        Run(2);
+        Assert.True(TouchManager.Instance.locked && popup.group.activeSelf);
         Player.Instance.Warp(new Vector3(7, 0, 1.2f));
         Run(1.2f);
         Assert.False(TouchManager.Instance.locked);

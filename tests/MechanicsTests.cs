@@ -18,6 +18,8 @@ public class MechanicsTests : GameTest, System.IDisposable
     {
         var root = Level(3);
         var platform = Fillable<BonusPlatform>(root, new Vector3(-2, 0.5f, 2));
+        platform.activatableObject = Obj(root);
+        platform.activatableObject.SetActive(false);
         var obstacle = Fillable<Obstacle>(root, new Vector3(0, 0.5f, 2));
         obstacle.objectsToActivate = new[] { Obj(root) };
         var painting = Fillable<FinalPainting>(root, new Vector3(2, 0.5f, 2));
@@ -33,6 +35,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Empty(GemManager.Instance.gems);
         Assert.Equal(1, platform.targetRenderer.material.GetFloat("_Materialize"), 3);
         Assert.True(platform.gameObject.layer == 9 && platform.boxCollider.enabled);
+        Assert.True(platform.activatableObject.activeSelf);
         Assert.False(obstacle.gameObject.activeSelf);
         Assert.True(obstacle.objectsToActivate[0].activeSelf);
         Assert.Equal(0, obstacle.targetRenderer.material.color.a, 3);
@@ -97,7 +100,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         var fountain = Fillable<Fountain>(root, new Vector3(2, 0.5f, 2));
         fountain.trailMaxAmount = 2;
         fountain.trailRate = 1;
-        fountain.pathParents = new[] { Path(root, new Vector3(2, 0.5f, 3), new Vector3(2, 0.5f, 7), new Vector3(-2, 0.5f, 7)) };
+        fountain.pathParents = new[] { Path(root, new Vector3(2, 0.5f, 3), new Vector3(2, 0.5f, 7), new Vector3(-2, 0.5f, 7)), Path(root, new Vector3(2, 0.5f, 3)) };
         fountain.revealSource = Add<RevealSource>(root);
         fountain.revealSource.gameObject.SetActive(false);
         fountain.pencilObj = Obj(root);
@@ -118,6 +121,11 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.True(trails[0].transform.position.z > 5 && stain != null);
         Run(2);
         Assert.True(stain == null);
+
+        // Moving trails switch to a shorter path and run it from its last point.
+        fountain.ChangePath();
+        Run(3);
+        Assert.All(trails, t => Near(new Vector3(2, 0.5f, 3), t.transform.position));
     }
 
     // 26 Colour doors and notes
