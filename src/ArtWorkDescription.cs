@@ -106,6 +106,7 @@ public class ArtWorkDescription : Displayable
     public override void Show()
     {
         base.Show();
+        CancelInvoke("HideDelay");
 
         GetComponent<AudioSource>().Play();
 
@@ -125,9 +126,8 @@ public class ArtWorkDescription : Displayable
     /// </summary>
     public override void Hide()
     {
-        // Cancels any pending direct Hide call; it does not cancel a HideDelay that is already
-        // queued.
-        CancelInvoke("Hide");
+        // Cancels a HideDelay that is already queued, so it runs once.
+        CancelInvoke("HideDelay");
         Invoke("HideDelay", tweenTime);
 
         //tween

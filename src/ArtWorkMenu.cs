@@ -120,8 +120,9 @@ public class ArtWorkMenu : Displayable
         {
             selectionRectTransform.localPosition = Vector3.zero;
 
-            // The selection maps to a normalized scroll. With 5 works, index 2 gives 2/4 = 0.5.
-            float destScroll = (float)selectionIndex / (galery.artWorkInfos.Count - 1);
+            // The selection maps to a normalized scroll. With 5 works, index 2 gives 2/4 = 0.5; a
+            // single work gives 0.
+            float destScroll = (float)selectionIndex / Mathf.Max(1, galery.artWorkInfos.Count - 1);
 
             // Each frame moves a fraction scrollSpeed*deltaTime of the remaining distance, e.g.
             // 2*0.016 ≈ 3%.

@@ -75,10 +75,11 @@ public class BoidInterface : MonoBehaviour
 
     /// <summary>
     /// Unity also calls a MonoBehaviour method named Reset in the editor when the component is
-    /// added or reset from the Inspector.
+    /// added or reset from the Inspector; that call does nothing.
     /// </summary>
     public void Reset()
     {
+        if (!Application.isPlaying) { return; }
         PlayerBoids b = Player.Instance.boids;
 
         // Integer settings are truncated, e.g. 12.7 becomes 12.

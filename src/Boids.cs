@@ -154,6 +154,8 @@ public class Boids : MonoBehaviour
 
     public void Reset()
     {
+        // Unity also calls Reset in the editor when the component is added from the Inspector.
+        if (!Application.isPlaying) { return; }
         Destroy(parent);
         inited = false;
         BoidManager.Instance.RemoveBoid(this);

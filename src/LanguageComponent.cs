@@ -20,6 +20,11 @@ public class LanguageComponent : MonoBehaviour
         LanguageManager.Instance.onChangeLanguage += UpdateText;
     }
 
+    private void OnDestroy()
+    {
+        LanguageManager.Instance.onChangeLanguage -= UpdateText;
+    }
+
     void UpdateText()
     {
         Text target = GetComponent<Text>();

@@ -38,7 +38,7 @@ public class Lemming : Fallable
 
     public float timerBeforeWalk = 1f;
 
-    private bool fading = false;
+    [HideInInspector] public bool fading = false;
 
     private new Renderer renderer;
 

@@ -33,7 +33,8 @@ public class LemmingEndZone : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Lemming")
+        // A walker already fading out is lost and not counted.
+        if (other.tag == "Lemming" && !other.GetComponent<Lemming>().fading)
         {
             currentAmount++;
             other.GetComponent<Lemming>().Fade();

@@ -23,8 +23,7 @@ public class LightPlatform : MonoBehaviour
     private void Start()
     {
         var items = pathParent.GetComponentsInChildren<Transform>();
-        // The parent is excluded because it is returned first; the path needs at least two
-        // children, since with one the index runs past the end.
+        // The parent is excluded because it is returned first; a path of one child stays on it.
         path = new Transform[items.Length-1];
         for (int i = 0; i < path.Length; i++)
         {
@@ -52,7 +51,7 @@ public class LightPlatform : MonoBehaviour
             {
                 if (backward)
                 {
-                    index--;
+                    index = Mathf.Max(index - 1, 0);
                     // Ping-pong: with 3 points the indices go 0,1,2,1,0,1 and so on.
                     if (index == 0)
                     {
@@ -60,7 +59,7 @@ public class LightPlatform : MonoBehaviour
                     }
                 } else
                 {
-                    index++;
+                    index = Mathf.Min(index + 1, path.Length - 1);
                     if (index == path.Length - 1)
                     {
                         backward = true;

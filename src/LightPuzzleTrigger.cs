@@ -68,6 +68,7 @@ public class LightPuzzleTrigger : MonoBehaviour
             // every draw.
             Vector3 lightPosition = FindObjectOfType<LightSource>().transform.position;
             Vector3 dir = lightBlocker.position - lightPosition;
+            if (!followHeight) { dir.y = 0; }
 
             // With light at the origin, blocker at (2,0,0) and distance 5, the target is (7,0,0);
             // with followDistance it is (4,0,0).
@@ -78,7 +79,6 @@ public class LightPuzzleTrigger : MonoBehaviour
                 targetPos = lightBlocker.position + dir;
             }
 
-            if (!followHeight) { dir.y = 0; }
 
 
 

@@ -4,6 +4,7 @@ public class MenuRoll_Levels : MenuRoll
 {
     public static MenuRoll_Levels Instance;
     public Sprite[] levelSprites;
+    int confirmedIndex;
 
     private void Awake()
     {
@@ -69,6 +70,8 @@ public class MenuRoll_Levels : MenuRoll
     private void HandleOnConfirm()
     {
         Transition.Instance.FadeIn();
+        // The level is kept at confirmation, so turning the wheel during the fade changes nothing.
+        confirmedIndex = menuElements[elementIndex].index;
         // Level info is cleared at confirmation, before the delayed load.
         SaveManager.ClearLevelInfo();
         Invoke("SelectDelay", Transition.Instance.duration);
@@ -76,7 +79,7 @@ public class MenuRoll_Levels : MenuRoll
 
     void SelectDelay()
     {
-        Debug.Log("loading level : " + LoadingManager.GetLevelName(menuElements[elementIndex].index));
-        LoadingManager.LoadScene(menuElements[elementIndex].index);
+        Debug.Log("loading level : " + LoadingManager.GetLevelName(confirmedIndex));
+        LoadingManager.LoadScene(confirmedIndex);
     }
 }

@@ -75,10 +75,10 @@ public class MovingLight : MonoBehaviour
         else if (timer >= timeAtEachPoint)
         {
             // Ping-pong traversal: with 4 points the index goes 0,1,2,3,2,1,0,1,... A path of one
-            // point makes index reach 1 and fall out of range.
+            // point stays on index 0.
             if (backward)
             {
-                index--;
+                index = Mathf.Max(index - 1, 0);
 
                 if (index == 0)
                 {
@@ -87,7 +87,7 @@ public class MovingLight : MonoBehaviour
             }
             else
             {
-                index++;
+                index = Mathf.Min(index + 1, path.Length - 1);
 
                 if (index == path.Length - 1)
                 {

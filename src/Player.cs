@@ -98,7 +98,11 @@ public class Player : Fallable {
 
     public void Stop () {
         WayPoint.Instance.spriteRenderer.color = Color.red;
+        // No tap happened, so MoveTo plays no sound.
+        bool played = playedSound;
+        playedSound = true;
         MoveTo (GetTransform.position);
+        playedSound = played;
     }
 
     public override void Update () {

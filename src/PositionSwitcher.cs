@@ -188,6 +188,8 @@ public class PositionSwitcher : Activable
         // one.
         currIndex = gems.Count;
         moving = true;
+        // Stops a shake and its return tween that is still waiting.
+        GetTransform.DOKill();
         GetTransform.DOMove(blocker_Anchors[currIndex].position, moveDuration);
         GetTransform.DOScale(blocker_Anchors[currIndex].localScale, moveDuration);
         GetTransform.DORotateQuaternion(blocker_Anchors[currIndex].rotation, moveDuration);

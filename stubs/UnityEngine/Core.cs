@@ -62,6 +62,8 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isMobilePlatform { get { return Engine.mobile; } }
+        // The stand-in has no editor: scripts always run in play mode.
+        public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return Engine.mobile ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage
         {
