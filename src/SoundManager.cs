@@ -66,8 +66,7 @@ public class SoundManager : MonoBehaviour
     public void PlaySound(AudioSource source, SoundType type)
     {
         AudioClip[] clips = sounds[(int)type].clips;
-        source.clip = clips[Random.Range(0, clips.Length)];
-        source.Play();
+        Play(source, clips[Random.Range(0, clips.Length)]);
     }
 
     public void PlaySound(AudioClip clip)
