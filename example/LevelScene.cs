@@ -270,6 +270,7 @@ public static partial class Scenes
         popup.rectTransform = popupGroup.GetComponent<RectTransform>();
         popup.audioSource = Sound(popup.gameObject, null);
         popup.group = UI("Group", popup.transform, typeof(Image));
+        popup.backgroundImage = popup.group.GetComponent<Image>();
         popup.iconImage = UI("Icon", popup.group.transform).AddComponent<Image>();
         popup.uiText = Label("Text", popup.group.transform);
         var close = Button("CloseButton", popup.group.transform, popup.Hide);

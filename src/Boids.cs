@@ -400,13 +400,13 @@ public class Boids : MonoBehaviour
 			rDir[i] = rotationDirections[i]; 
         }
 
-        // Boid 0 always gets maxMoveSpeed and boid 1 minMoveSpeed; GetFastestBoid and
-        // GetSlowestBoid rely on these indices.
-        moveSpeeds[0] = maxMoveSpeed;
+        // Boid 0 always gets the higher of the two speeds and boid 1 the lower (the defaults set
+        // minMoveSpeed above maxMoveSpeed); GetFastestBoid and GetSlowestBoid rely on these indices.
+        moveSpeeds[0] = Mathf.Max(minMoveSpeed, maxMoveSpeed);
 
         if (moveSpeeds.Length > 1)
         {
-            moveSpeeds[1] = minMoveSpeed;
+            moveSpeeds[1] = Mathf.Min(minMoveSpeed, maxMoveSpeed);
         }
     }
 

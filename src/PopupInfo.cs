@@ -48,6 +48,7 @@ public class PopupInfo : MonoBehaviour
 
     public AudioSource audioSource;
     public Image iconImage;
+    public Image backgroundImage;
     private CanvasGroup canvasGroup;
 
     private void Awake()
@@ -104,6 +105,7 @@ public class PopupInfo : MonoBehaviour
     public void SetImages(IconType iconType, BackGroundType backGroundType)
     {
         
+        backgroundImage.sprite = backgroundSprites[(int)backGroundType];
         // Sprite arrays are indexed by IconType, so each must list sprites in enum order with at
         // least 11 entries.
         switch(TouchManager.GetCurrentMode())

@@ -208,6 +208,8 @@ public class PositionSwitcher : Activable
         boxCollider.enabled = true;
         moving = false;
         EnableOutlines();
+        // Gems restored while the block was moving take it on to their anchor now.
+        if (currIndex != gems.Count) UpdateTransform();
     }
 
 

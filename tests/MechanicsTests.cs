@@ -212,6 +212,7 @@ public class MechanicsTests : GameTest, System.IDisposable
     {
         var root = Level(1);
         var switcher = Switcher<PositionSwitcher>(root);
+        switcher.id = 1;
         Start(root, 1);
         Vector3 first = new Vector3(1.5f, 0.5f, 2), second = new Vector3(3, 0.5f, 2);
 
@@ -233,6 +234,13 @@ public class MechanicsTests : GameTest, System.IDisposable
         Click(new Vector3(-2, 0, 1));
         Run(2);
         Near(new Vector3(-2, 0, 1), Player.Instance.transform.position);
+
+        // Gems saved in it come back on reload while it moves, and it goes on to their anchor.
+        PlayerPrefs.SetString("gem_1", "1");
+        PlayerPrefs.SetString("gem_2", "1");
+        GemManager.Instance.LoadGems();
+        Run(1.5f);
+        Assert.Equal(new Vector3(4.5f, 0.5f, 2), switcher.transform.position);
     }
 
     // 28 Raisable blocks
