@@ -205,7 +205,7 @@ public class ArtWorkDescription : Displayable
             if (image.GetComponent<AspectRatioFitter>() != null)
             {
                 // Width over height of the sprite rect, e.g. 800x600 gives 1.33.
-                float ratio = (float)image.sprite.rect.width / (float)image.sprite.rect.height;
+                float ratio = image.sprite.rect.width / image.sprite.rect.height;
                 Debug.Log("image aspect ratio : " + ratio);
                 image.GetComponent<AspectRatioFitter>().aspectRatio = ratio;
             }

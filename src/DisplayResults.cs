@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -273,7 +274,7 @@ public class DisplayResults : MonoBehaviour
 		// and maxX -900 slide to -600.
 		float x = minX * selectionIndex;
 		x = Mathf.Clamp(x, maxX, 0);
-		DG.Tweening.DOTweenModuleUI.DOAnchorPos(contentPanel, new Vector2(x, contentPanel.anchoredPosition.y), 0.5f);
+		contentPanel.DOAnchorPos(new Vector2(x, contentPanel.anchoredPosition.y), 0.5f);
 	}
 
 	bool enableNavigation = true;

@@ -50,7 +50,7 @@ public class DrawLine : MonoBehaviour
             step_CurrentAmount++;
             // Example: 5 of 20 steps gives a target of 0.25. Each step adds 1/step_MaxAmount to
             // the reveal.
-            targetValue = (float)step_CurrentAmount / (float)step_MaxAmount;
+            targetValue = (float)step_CurrentAmount / step_MaxAmount;
         }
     }
 

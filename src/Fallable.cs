@@ -62,7 +62,7 @@ public class Fallable : MonoBehaviour
             // inside the ground still gets a hit. The ray length is buffer + distance, e.g. 0.1 +
             // 0.1 = 0.2.
             var sourcePosition = GetTransform.position + Vector3.up * fallCollisionBuffer;
-            if (Physics.Raycast(sourcePosition, Vector3.down, out RaycastHit hit, fallCollisionBuffer + fallCollisionDistance, ((int)fallLayerMask)))
+            if (Physics.Raycast(sourcePosition, Vector3.down, out RaycastHit hit, fallCollisionBuffer + fallCollisionDistance, fallLayerMask))
             {
                 timeFalling = 0;
                 GetTransform.position = Vector3.Lerp(GetTransform.position, hit.point, Time.deltaTime);
@@ -92,7 +92,7 @@ public class Fallable : MonoBehaviour
     {
         Gizmos.color = Color.red;
         var sourcePosition = transform.position + Vector3.up * fallCollisionBuffer;
-        if (Physics.Raycast(sourcePosition, Vector3.down, out RaycastHit hit, fallCollisionBuffer + fallCollisionDistance, ((int)fallLayerMask)))
+        if (Physics.Raycast(sourcePosition, Vector3.down, out RaycastHit hit, fallCollisionBuffer + fallCollisionDistance, fallLayerMask))
             {
             Gizmos.DrawLine(sourcePosition, hit.point);
             Gizmos.DrawSphere(hit.point, 0.15f);

@@ -87,7 +87,7 @@ public class Fountain : Activable
         {
             Transform[] children = item.GetComponentsInChildren<Transform>();
 
-            Gizmos.color = Color.Lerp(Color.green, Color.black, (float)index / (float)pathParents.Length);
+            Gizmos.color = Color.Lerp(Color.green, Color.black, (float)index / pathParents.Length);
 
             // Only parents with at least three child points are drawn.
             if (children.Length > 3)

@@ -156,7 +156,7 @@ public class Player : Fallable {
 
             // Ground tagged PreventPlayerSavePos never becomes a fall-recovery point, so a later
             // fall returns the player to the last position on other ground.
-            if ((_hitFall.collider).tag != "PreventPlayerSavePos") {
+            if (_hitFall.collider.tag != "PreventPlayerSavePos") {
                 previousGroundedPosition = GetTransform.position;
             }
         }

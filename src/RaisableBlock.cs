@@ -250,11 +250,11 @@ public class RaisableBlock : Activable
         Vector3 vDir = (vScreenPos - rbScreenPos);
         Vector3 dDir = (dScreenPos - rbScreenPos);
 
-        if (Vector3.Angle((Vector3)dir, vDir) < swipeAngle)
+        if (Vector3.Angle(dir, vDir) < swipeAngle)
         {
             Fill();
         }
-        else if (Vector3.Angle((Vector3)dir, dDir) < swipeAngle)
+        else if (Vector3.Angle(dir, dDir) < swipeAngle)
         {
             Absorb();
         }

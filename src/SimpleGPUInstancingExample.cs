@@ -14,7 +14,7 @@ public class SimpleGPUInstancingExample : MonoBehaviour
         for (int up = 0; up < 1000; ++up)
         {
             // Copies land in a cube 8 units wide centred at (0, 4, 0), so y runs from 0 to 8.
-            Transform newTransform = (Transform)Instantiate(Prefab, new Vector3(Random.Range(-radius, radius), radius + Random.Range(-radius, radius), Random.Range(-radius, radius)), Quaternion.identity);
+            Transform newTransform = Instantiate(Prefab, new Vector3(Random.Range(-radius, radius), radius + Random.Range(-radius, radius), Random.Range(-radius, radius)), Quaternion.identity);
             // The colour goes through a property block, so the shared material stays unchanged.
             MaterialPropertyBlock materialProperties = new MaterialPropertyBlock();
             Color randomColor = new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
