@@ -48,8 +48,7 @@ public class ArtWork : MonoBehaviour
         ShowBonusFeedback();
 
         //update level save
-        int ArtworkCountInfLevel = SaveManager.GetArtworkCountInLevel();
-        SaveManager.SetArtworkCountInLevel(ArtworkCountInfLevel + 1);
+        SaveManager.SetArtworkCountInLevel(SaveManager.GetArtworkCountInLevel() + 1);
 
         //VICTORY
         if (!SaveManager.HasArtwork(artWorkName))

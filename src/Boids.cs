@@ -181,7 +181,6 @@ public class Boids : MonoBehaviour
         Vector3 rctPos = ctPos;
 
         Vector3 ceterPos = rotationCenter.position;
-        Vector3 camPos = CameraBehavior.Instance.GetTransform.position;
         Vector3 pos, camForward;
 
         for (int j = 0; j < rotationAmounts; j++)

@@ -87,7 +87,6 @@ public class GaleryMenu : Displayable
         displayGaleryTypes = new DisplayGaleryType[galeries.Length];
         for (int i = 0; i < galeries.Length; i++)
         {
-            Galery g = galeries[i];
             var v = Instantiate(elementPrefab, elementParent);
             displayGaleryTypes[i] = v.GetComponentInChildren<DisplayGaleryType>();
         }

@@ -32,8 +32,6 @@ public class GemManager : MonoBehaviour
     public void LoadGems()
     {
 
-        var firstTime = LoadingManager.lanchesLevelForFirstTime;
-
         var activables = (FindObjectsOfType(typeof(Activable)) as Activable[]).ToList();
         var sceneGems = FindObjectsOfType(typeof(Gem)) as Gem[];
         var sceneGemList = sceneGems.ToList();

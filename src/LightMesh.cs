@@ -92,15 +92,6 @@ public class LightMesh : MonoBehaviour
     {
         gettingAnchors = true;
 
-        Vector3 start = origin_Transform.position;
-        // The height follows the player plus lightDecal so rays stay level with the player.
-        start.y = Player.Instance.GetTransform.position.y + lightDecal;
-
-        Vector3 end = LightPuzzleTrigger.currentLightPuzzleTrigger.lightBlocker.position;
-        end.y = start.y;
-
-        Vector3 dir = end - start;
-
         anchorGroup.position = origin_Transform.position;
         anchorGroup.forward = origin_Transform.forward;
     }
@@ -159,12 +150,12 @@ public class LightMesh : MonoBehaviour
         RaycastHit hit;
 
         Vector3 start = origin_Transform.position;
+        // The height follows the player plus lightDecal so rays stay level with the player.
         start.y = Player.Instance.GetTransform.position.y + lightDecal;
 
         Vector3 end = LightPuzzleTrigger.currentLightPuzzleTrigger.lightBlocker.position;
         end.y = start.y;
 
-        Vector3 dir = end - start;
         anchorGroup.position = start;
 
         anchorGroup.LookAt(end, LightPuzzleTrigger.currentLightPuzzleTrigger.lightBlocker.up);

@@ -122,7 +122,6 @@ public class MenuRoll : Displayable
         menuElements = new MenuElement[elements.Length * iterations];
         // For example, 6 elements × 3 iterations = 18 slots, 20° apart.
         angleStep = 360f / (elements.Length * iterations);
-        float angle = 0;
         int overallIndex = 0;
         for (int i = 0; i < iterations; i++)
         {
@@ -163,7 +162,6 @@ public class MenuRoll : Displayable
                     obj.transform.localEulerAngles += (Vector3.right * 180);
                 }
 
-                angle += angleStep;
                 overallIndex++;
             }
         }
@@ -177,7 +175,6 @@ public class MenuRoll : Displayable
 
     private void UpdateUI()
     {
-        Vector3 result = Quaternion.AngleAxis(elementIndex * angleStep, Vector3.forward) * this.transform.right;
         menuElements[elementIndex].SetForward();
         // Tweens to an absolute angle, so slot 4 of 18 sits at 80°.
         anchor.DORotate(new Vector3(0, 0, elementIndex * angleStep), tweenDuration);

@@ -63,7 +63,6 @@ public class MenuRoll_Levels : MenuRoll
         }
 
         base.Select();
-        string subtitle = LanguageManager.Instance.GetContent("_menu_restartLevel");
         HandleOnConfirm();
     }
 

@@ -35,8 +35,6 @@ public class MenuRoll_Main : MenuRoll
         newElements[newElements.Length - 1] = quitButtonElement;
         elements = newElements;
 
-        RuntimePlatform platform = Application.platform;
-
         base.Start();
     }
 

@@ -11,7 +11,6 @@ public class Outline : MonoBehaviour
     {
         Transform myTransform = transform;
         MeshFilter mf = GetComponent<MeshFilter>();
-        Renderer rend = GetComponent<Renderer>();
 
         // The copy is parented here so it follows this object. Its local scale of mult (1.01 means
         // 1% larger) lets it show around the edges.

@@ -60,8 +60,6 @@ public class Particle_Knob : Particle
 
             prevPoint = _transform.position;
 
-            Vector3 dir = (targetPoint - _transform.position).normalized;
-
             // Shrinks back to unit scale once near the target and stretches while travelling.
             if (nearTarget)
             {

@@ -196,8 +196,6 @@ public class PlayerBoids : TrailBoids
         // Distance scales linearly with charge time: a 1 s hold with defaults gives 1 * 4 / 2 = 2,
         // a full 2 s gives 4.
         waveDistance = (waveChargeTimer * maxWaveDistance / waveMaxChargeTime);
-        Vector3 p = center.position;
-        p.y = centerInitY;
         center.DOLocalMoveY(centerInitY, tweenDuration);
 
         for (int i = 0; i < amount; i++)

@@ -98,7 +98,6 @@ public class RaisableBlock : Activable
         {
             RaisableBlockFeedback.Instance.Show();
             RaisableBlockFeedback.Instance._transform.rotation = this.GetTransform.rotation;
-            Level currLevel = levels[(int)currentLevelType];
             RaisableBlockFeedback.Instance._transform.position = this.GetTransform.position;
             Color c = levels[(int)currentLevelType + 1].color;
             c.a = 0.25f;
