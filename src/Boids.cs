@@ -180,8 +180,8 @@ public class Boids : MonoBehaviour
         Vector3 ctPos = center.position;
         Vector3 rctPos = ctPos;
 
-        Vector3 ceterPos = rotationCenter.position;
-        Vector3 pos, camForward;
+        Vector3 rotationCenterPos = rotationCenter.position;
+        Vector3 pos, forward;
 
         for (int j = 0; j < rotationAmounts; j++)
         {
@@ -211,7 +211,7 @@ public class Boids : MonoBehaviour
 
                 // The capture test measures from rotationCenter, while the ring is built around
                 // center or the trail point; the two can differ.
-                float rotationCenter_distance = Vector3.Distance(pos, ceterPos);
+                float rotationCenter_distance = Vector3.Distance(pos, rotationCenterPos);
                 nearRotationCenter = rotationCenter_distance < rotationDistance;
 
                 if (nearRotationCenter)
@@ -226,7 +226,7 @@ public class Boids : MonoBehaviour
                 }
                 else
                 {
-                    camForward = b.forward;
+                    forward = b.forward;
                     // Outside the capture radius the target ring shrinks by regroupToCenterAmount
                     // (0.7 gives 70%). The boid turns its forward toward it by at most targetSpeed
                     // * dt and moves along its previous forward, so it arcs in.
@@ -236,9 +236,9 @@ public class Boids : MonoBehaviour
                     // 0.26.
                     b.localScale = Vector3.Lerp(b.localScale, targetScales[i], scaleSpeed * speed);
 
-                    b.forward = Vector3.MoveTowards(camForward, p - pos, targetSpeed_);
+                    b.forward = Vector3.MoveTowards(forward, p - pos, targetSpeed_);
 
-                    b.Translate((camForward) * moveSpeeds[i] * t, Space.World);
+                    b.Translate(forward * moveSpeeds[i] * t, Space.World);
                 }
 
                 angles[i] += rotationSpeeds[i] * t;

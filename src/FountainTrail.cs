@@ -31,7 +31,7 @@ public class FountainTrail : MonoBehaviour
         _transform = GetComponent<Transform>();
         _transform.forward = Vector3.up;
 
-        // Saved so ResetTrail2 can restore the trail length that DOTime shrinks to 0.
+        // Saved so ResetTrailDelay can restore the trail length that DOTime shrinks to 0.
         initTime = trailRenderer.time;
     }
 
@@ -98,10 +98,10 @@ public class FountainTrail : MonoBehaviour
         _transform.localScale = Vector3.one;
         _transform.position = fountain.currentPath[0];
         index = 0;
-        Invoke("ResetTrail2", 0.5f);
+        Invoke("ResetTrailDelay", 0.5f);
     }
 
-    void ResetTrail2()
+    void ResetTrailDelay()
     {
         trailRenderer.enabled = true;
         trailRenderer.time = initTime;

@@ -44,11 +44,11 @@ public class MenuElement : MonoBehaviour
         string title = title_Text.text;
         // Only the first space becomes a line break, so "NEW GAME" becomes "NEW\nGAME". A title
         // with no space is left unchanged.
-        int index = title.IndexOf(' ');
-        if (index >= 0)
+        int spaceIndex = title.IndexOf(' ');
+        if (spaceIndex >= 0)
         {
-            title = title.Remove(index, 1);
-            title = title.Insert(index, "\n");
+            title = title.Remove(spaceIndex, 1);
+            title = title.Insert(spaceIndex, "\n");
             title_Text.text = title;
         }
 

@@ -99,26 +99,26 @@ public class PlayerDuplicator : Triggerable
             Gizmos.color = Color.magenta;
             // Reflects by going the same distance again past the hit: origin 3 units in front
             // lands 3 units behind.
-            Vector3 dist = hit.point + middle.forward * hit.distance;
+            Vector3 mirroredPoint = hit.point + middle.forward * hit.distance;
 
             float mirrorDistance = Vector3.Distance(hit.point, middle.position);
 
             // Sign tells which side of middle the origin is on, so the inverse mirror shifts it to
             // the opposite side.
-            float folder = Vector3.Dot(middle.right, origin - middle.position);
+            float side = Vector3.Dot(middle.right, origin - middle.position);
 
             switch (mirrorType)
             {
                 case MirrorType.SimpleMirror:
-                    return dist;
+                    return mirroredPoint;
                 case MirrorType.InverseMirror:
-                    if (folder < 0f)
+                    if (side < 0f)
                     {
-                        return dist + middle.right * mirrorDistance * 2f;
+                        return mirroredPoint + middle.right * mirrorDistance * 2f;
                     }
                     else
                     {
-                        return dist - middle.right * mirrorDistance * 2f;
+                        return mirroredPoint - middle.right * mirrorDistance * 2f;
                     }
             }
         }
@@ -139,8 +139,8 @@ public class PlayerDuplicator : Triggerable
                 if (hit.collider.tag == "Mirror")
                 {
                     Gizmos.DrawWireSphere(hit.point, 0.15f);
-                    Vector3 dist = hit.point + middle.forward * hit.distance;
-                    Gizmos.DrawWireSphere(dist, 0.5f);
+                    Vector3 mirroredPoint = hit.point + middle.forward * hit.distance;
+                    Gizmos.DrawWireSphere(mirroredPoint, 0.5f);
 
                     Gizmos.color = Color.cyan;
 
@@ -150,11 +150,11 @@ public class PlayerDuplicator : Triggerable
 
                     if (front < 0f)
                     {
-                        Gizmos.DrawWireSphere(dist + middle.right * mirrorDistance * 2f, 0.5f);
+                        Gizmos.DrawWireSphere(mirroredPoint + middle.right * mirrorDistance * 2f, 0.5f);
                     }
                     else
                     {
-                        Gizmos.DrawWireSphere(dist - middle.right * mirrorDistance * 2f, 0.5f);
+                        Gizmos.DrawWireSphere(mirroredPoint - middle.right * mirrorDistance * 2f, 0.5f);
                     }
                 }
             }
