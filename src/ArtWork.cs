@@ -31,7 +31,7 @@ public class ArtWork : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player" && !pickedUp)
+        if (other.tag == Tags.Player && !pickedUp)
         {
             Trigger();
         }

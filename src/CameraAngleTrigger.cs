@@ -28,7 +28,7 @@ public class CameraAngleTrigger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             Trigger();
         }

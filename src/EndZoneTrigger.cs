@@ -9,7 +9,7 @@ public class EndZoneTrigger : MonoBehaviour
 	private void OnTriggerEnter(Collider other)
 	{
 		// Only a collider tagged "Player" ends the level.
-		if(other.tag == "Player")
+		if(other.tag == Tags.Player)
 		{
 			TriggerPlayer();
 		}

@@ -8,14 +8,14 @@ public class Fan_Trigger : MonoBehaviour
     public Fan targetFan;
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             targetFan.PlayerEnter();
         }
     }
     private void OnTriggerExit(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             targetFan.PlayerExit();
         }

@@ -29,7 +29,7 @@ public class Gem : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             // Contact is ignored while input is locked.
             if (TouchManager.Instance.locked == false)

@@ -38,7 +38,7 @@ public class GemManager : MonoBehaviour
         SaveManager.SetMaxGemsInLevel(sceneGems.Length);
         // Scene gem ids must run 0 to n-1. The loop ends at the scene gem count and never passes
         // 100.
-        for (int i = 0; i < 100; i++)
+        for (int i = 0; i < SaveManager.maxIds; i++)
         {
             var key = "gem_" + i;
 

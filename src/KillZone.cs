@@ -13,7 +13,7 @@ public class KillZone : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             Player.Instance.GetHit(transform.position, transform.forward);
             audioSource.Play();

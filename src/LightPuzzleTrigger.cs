@@ -23,7 +23,7 @@ public class LightPuzzleTrigger : MonoBehaviour
     {
         // Without this early return, staying inside would re-run SetActive on every physics step.
         if (active) { return; }
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             SetActive();
         }

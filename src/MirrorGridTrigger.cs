@@ -4,7 +4,7 @@ public class MirrorGridTrigger : MonoBehaviour
 {
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             Trigger();
         }

@@ -130,7 +130,7 @@ public class PlayerDuplicator : Triggerable
     {
         if (active)
         {
-            Transform p = GameObject.FindGameObjectWithTag("Player").transform;
+            Transform p = GameObject.FindGameObjectWithTag(Tags.Player).transform;
             Gizmos.DrawLine(p.position, p.position + middle.forward * 10f);
             RaycastHit hit;
             if (Physics.Raycast(p.position, middle.forward, out hit, 10f, mirrorLayerMask))

@@ -104,7 +104,7 @@ public class PopupInfo_Trigger : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             if(triggerOnce)
             {

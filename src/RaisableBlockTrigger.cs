@@ -7,7 +7,7 @@ public class RaisableBlockTrigger : MonoBehaviour
 {
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             GetComponentInParent<RaisableBlock>().playerIsInside = true;
         }
@@ -15,7 +15,7 @@ public class RaisableBlockTrigger : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Tags.Player)
         {
             GetComponentInParent<RaisableBlock>().playerIsInside = false;
         }

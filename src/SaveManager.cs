@@ -7,7 +7,7 @@ using UnityEngine;
 public static class SaveManager
 {
     // Gem and tutorial ids run below 100 (GemManager stops its loop there too).
-    const int maxIds = 100;
+    public const int maxIds = 100;
     static bool savePlayerPos = true;
 
     public static void ClearLevelInfo()

@@ -63,7 +63,7 @@ public class Step : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        if ( other.tag == "Player" || other.tag == "MirrorPlayer" )
+        if ( other.tag == Tags.Player || other.tag == "MirrorPlayer" )
         {
             if (mirrorGrid.won)
                 return;
