@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using DG.Tweening;
-using static NavMeshHelper;
 
 public class Player : Fallable {
     public delegate void OnRespawn ();
