@@ -4,14 +4,14 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The example level as the engine runs it (jobs 11 to 23), and the rules they rest on: level
+/// The example level as the engine runs it, and the rules they rest on: level
 /// info wiped or kept, hold timing on activables.
 /// </summary>
 public class LevelTests : GameTest
 {
     static readonly Vector3 DoorFront = new Vector3(0, 0, 10);
 
-    // 11 Level start
+    // Level start
     [Fact]
     public void LevelStartTakesTheIndexFromTheBuildIndexAndRestoresTheSavedPlace()
     {
@@ -30,7 +30,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 12 Pause menu
+    // Pause menu
     [Fact]
     public void PauseOpensTheMenuLockedAndCancelOrConfirmLeaveIt()
     {
@@ -69,7 +69,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 13 Walking
+    // Walking
     [Fact]
     public void ClickWalksThePlayerOnTheGroundWithinWallsAndEdges()
     {
@@ -107,7 +107,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 14 Camera
+    // Camera
     [Fact]
     public void CameraFollowsThePlayerAndTriggersRetargetIt()
     {
@@ -154,7 +154,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 15 Gems
+    // Gems
     [Fact]
     public void GemsArePickedUpGivenToTheDoorAndRestored()
     {
@@ -201,7 +201,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 16 Door
+    // Door
     [Fact]
     public void DoorFilledWithTwoGemsOpensTheWay()
     {
@@ -224,7 +224,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 17 Joystick targeting
+    // Joystick targeting
     [Fact]
     public void JoystickTargetsTheActivablesOnScreenAndFillsTheTarget()
     {
@@ -260,7 +260,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 18 Artwork pickup
+    // Artwork pickup
     [Fact]
     public void ArtworkIsSavedCountedAndShownThenHiddenOnReload()
     {
@@ -289,7 +289,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 19 Shock wave
+    // Shock wave
     [Fact]
     public void HoldingShockWaveChargesAndReleasingFiresIt()
     {
@@ -344,7 +344,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 20 Swarms
+    // Swarms
     [Fact]
     public void SwarmsOrbitTheirCentreFollowTheTrailAndFade()
     {
@@ -380,7 +380,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 21 Hazards and respawn
+    // Hazards and respawn
     [Fact]
     public void KillZoneRespawnsThePlayerAtTheLastSpawnPointBehindTheFade()
     {
@@ -404,7 +404,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 22 Level end and results
+    // Level end and results
     [Fact]
     public void EndZoneOpensTheResultsAndNextLoadsTheNextLevel()
     {
@@ -437,7 +437,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 23 Tutorial popups
+    // Tutorial popups
     [Fact]
     public void TutorialShowsThePerInputTextLocksUntilClosedAndIsSkippedOnReload()
     {

@@ -12,7 +12,7 @@ public class MechanicsTests : GameTest, System.IDisposable
 {
     public void Dispose() { Assert.Empty(Engine.errors); }
 
-    // 16 Activated objects
+    // Activated objects
     [Fact]
     public void FilledObjectsDoTheirEffect()
     {
@@ -59,7 +59,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Same(WayPoint.Instance.transform, CameraBehavior.Instance.targetPosition);
     }
 
-    // 24 Fans
+    // Fans
     [Fact]
     public void FanCarriesThePlayerAlongItsPathAndStopsWhenFilled()
     {
@@ -92,7 +92,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Equal(Color.gray, fan.targetRenderer.material.color);
     }
 
-    // 25 Fountain
+    // Fountain
     [Fact]
     public void FilledFountainGrowsItsRevealAndItsTrailsWashTheStainAway()
     {
@@ -128,7 +128,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.All(trails, t => Near(new Vector3(2, 0.5f, 3), t.transform.position));
     }
 
-    // 26 Colour doors and notes
+    // Colour doors and notes
     [Fact]
     public void ColourChangeOpensMatchingDoorsAndNotesOpenTheLastDoor()
     {
@@ -182,7 +182,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.False(blue.boxCollider.enabled);
     }
 
-    // 27 Position switchers
+    // Position switchers
     [Fact]
     public void SwitcherMovesOneAnchorPerGemButNotUnderThePlayer()
     {
@@ -243,7 +243,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Equal(new Vector3(4.5f, 0.5f, 2), switcher.transform.position);
     }
 
-    // 28 Raisable blocks
+    // Raisable blocks
     [Fact]
     public void GemRaisesTheBlockALevelCarryingThePlayer()
     {
@@ -286,7 +286,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Single(GemManager.Instance.gems);
     }
 
-    // 29 Lemmings
+    // Lemmings
     [Fact]
     public void WalkersReleasedByThePlayerReachTheEndZoneAndWin()
     {
@@ -332,7 +332,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Empty(LemmingManager.Instance.lemmings);
     }
 
-    // 30 Mirror puzzle
+    // Mirror puzzle
     [Fact]
     public void WrongMirrorTileFailsAndTilesResetAfterFiveSeconds()
     {
@@ -424,7 +424,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.False(duplicator.doubleObj.activeSelf || swarm.isActive);
     }
 
-    // 31 Light puzzle
+    // Light puzzle
     [Fact]
     public void ZoneCastsTheBlockersShadowAndTheShockWaveGrowsIt()
     {
@@ -493,7 +493,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Near(new Vector3(-3, 0, 3), moving.platformTransform.position, 0.01f);
     }
 
-    // 32 Music and score
+    // Music and score
     [Fact]
     public void TriggersSwitchTheMusicTrackAndTheShownScorePart()
     {
@@ -517,7 +517,7 @@ public class MechanicsTests : GameTest, System.IDisposable
         Assert.Equal(new[] { false, true, false }, partition.partitions.Select(p => p.activeSelf));
     }
 
-    // 33 Visual helpers
+    // Visual helpers
     [Fact]
     public void VisualHelpersDoTheirSmallJobs()
     {

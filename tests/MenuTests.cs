@@ -5,12 +5,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The menu scenes as the engine runs them (jobs 1 to 6 and 10),
+/// The menu scenes as the engine runs them,
 /// and the rules they rest on: the wheel wraps both ways, the loading screen and an unknown level.
 /// </summary>
 public class MenuTests : GameTest
 {
-    // 1 Main menu wheel
+    // Main menu wheel
     [Fact]
     public void WheelTurnsByStickOrSwipeWithALockoutAndSubmitRunsTheCentredCard()
     {
@@ -87,7 +87,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 2 Level select
+    // Level select
     [Fact]
     public void LevelWheelShowsEachLevelWithItsFloorAndSubmitLoadsItFresh()
     {
@@ -118,7 +118,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 3 Loading screen
+    // Loading screen
     [Fact]
     public void LoadingScreenFollowsTheAsyncLoadThenOpensTheLevel()
     {
@@ -159,7 +159,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 4 Options
+    // Options
     [Fact]
     public void OptionsSetVolumesSwitchLanguageAndEraseTheSave()
     {
@@ -202,7 +202,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 5 Credits, and the rule: Next after the last level returns to the menu with the credits and
+    // Credits, and the rule: Next after the last level returns to the menu with the credits and
     // a fresh save.
     [Fact]
     public void CreditsOpenAtTheTopAndAfterTheLastLevelScrollUntilPushedDown()
@@ -242,7 +242,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 6 Gallery (with issue 12: keys choose the floor)
+    // Gallery (keys choose the floor)
     [Fact]
     public void GalleryFloorsListTheirArtworksAndOpenTheUnlockedOnes()
     {
@@ -320,7 +320,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // 10 Debug tools
+    // Debug tools
     [Fact]
     public void DebugHoldsToggleWithANoticeAndTheDebugPanelsShowLiveValues()
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7-9: the language table, the artworks catalogue and the CSV reader.</summary>
+/// <summary>The language table, the artworks catalogue and the CSV reader.</summary>
 public class TextTests : GameTest
 {
     const string Header = "id,French,English,Spanish,Chinese\n";
