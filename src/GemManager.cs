@@ -37,7 +37,7 @@ public class GemManager : MonoBehaviour
         var sceneGemList = sceneGems.ToList();
         SaveManager.SetMaxGemsInLevel(sceneGems.Length);
         // Scene gem ids must run 0 to n-1. The loop ends at the scene gem count and never passes
-        // 100.
+        // SaveManager.maxIds.
         for (int i = 0; i < SaveManager.maxIds; i++)
         {
             var key = "gem_" + i;

@@ -146,9 +146,9 @@ public class PlayerDuplicator : Triggerable
 
                     float mirrorDistance = Vector3.Distance(hit.point, middle.position);
 
-                    float front = Vector3.Dot(middle.right, p.position - middle.position);
+                    float side = Vector3.Dot(middle.right, p.position - middle.position);
 
-                    if (front < 0f)
+                    if (side < 0f)
                     {
                         Gizmos.DrawWireSphere(mirroredPoint + middle.right * mirrorDistance * 2f, 0.5f);
                     }
