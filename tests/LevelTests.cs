@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The example level as the engine runs it, and the rules they rest on: level
+/// The example level as the engine runs it, and the rules it rests on: level
 /// info wiped or kept, hold timing on activables.
 /// </summary>
 public class LevelTests : GameTest
