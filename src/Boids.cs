@@ -145,7 +145,7 @@ public class Boids : MonoBehaviour
         // Boids are split into rotationAmounts groups that share one axis and direction. The
         // integer division leaves a remainder outside every group's loop: 500 boids in 3 groups
         // gives 166 each, and the last 2 are not moved.
-        boidsPerRotations = (int)((float)amount / (float)rotationAmounts);
+        boidsPerRotations = (int)((float)amount / rotationAmounts);
 
         BoidManager.Instance.AddBoid(this);
 
