@@ -46,10 +46,9 @@ public class MirrorGrid : MonoBehaviour
 
         if (mirrorStepsGroup != null)
         {
-            // Mirror-side tiles start unwalkable. This local array is separate from the steps
-            // field.
-            Step[] steps = mirrorStepsGroup.GetComponentsInChildren<Step>();
-            foreach (var step in steps)
+            // Mirror-side tiles start unwalkable.
+            Step[] mirrorSteps = mirrorStepsGroup.GetComponentsInChildren<Step>();
+            foreach (var step in mirrorSteps)
             {
                 step.walkable = false;
             }

@@ -371,16 +371,16 @@ public class Player : Fallable {
     /// 7. Fewer than two corners, including when no path is found, gives 0.
     /// </summary>
     float GetDistanceToDestination (Vector3 p) {
-        NavMeshPath p1 = new NavMeshPath ();
+        NavMeshPath path = new NavMeshPath ();
         float distance = 0f;
 
-        NavMesh.CalculatePath (transform.position, p, NavMesh.AllAreas, p1);
+        NavMesh.CalculatePath (transform.position, p, NavMesh.AllAreas, path);
 
-        if (p1.corners.Length <= 1) {
+        if (path.corners.Length <= 1) {
             return 0f;
         } else {
-            for (int i = 1; i < p1.corners.Length; i++) {
-                distance += Vector3.Distance (p1.corners[i - 1], p1.corners[i]);
+            for (int i = 1; i < path.corners.Length; i++) {
+                distance += Vector3.Distance (path.corners[i - 1], path.corners[i]);
             }
 
             return distance;
