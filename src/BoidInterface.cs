@@ -116,8 +116,8 @@ public class BoidInterface : MonoBehaviour
         return debugSliders[(int)targetParameter];
     }
 
-    float GetAmount(TargetParameter var)
+    float GetAmount(TargetParameter targetParameter)
     {
-        return debugSliders[(int)var].slider.value;
+        return debugSliders[(int)targetParameter].slider.value;
     }
 }

@@ -38,11 +38,11 @@ public class MirrorPlayer : MonoBehaviour
     {
         if (moving)
         {
-            Vector3 dir = wayPoints[currentIndex].position;
-            Vector3 normalized = (dir - targetTransform.position).normalized;
+            Vector3 destination = wayPoints[currentIndex].position;
+            Vector3 direction = (destination - targetTransform.position).normalized;
             if (!blocked)
             {
-                targetTransform.position = Vector3.MoveTowards(targetTransform.position, dir, speed * Time.deltaTime);
+                targetTransform.position = Vector3.MoveTowards(targetTransform.position, destination, speed * Time.deltaTime);
                 // Within 0.2 units counts as reached. The guide advances only while it is behind
                 // targetIndex; otherwise it waits there.
                 if (Vector3.Distance(targetTransform.position, wayPoints[currentIndex].position) < .2f)
@@ -55,7 +55,7 @@ public class MirrorPlayer : MonoBehaviour
 
                 // A hit within collisionDistance along the heading halts the guide until the ray
                 // comes back clear.
-                if (Physics.Raycast(targetTransform.position, normalized, collisionDistance, collisionLayerMask))
+                if (Physics.Raycast(targetTransform.position, direction, collisionDistance, collisionLayerMask))
                 {
                     blocked = true;
                 }
@@ -63,7 +63,7 @@ public class MirrorPlayer : MonoBehaviour
             }
             else
             {
-                if (!Physics.Raycast(targetTransform.position, normalized, collisionDistance, collisionLayerMask))
+                if (!Physics.Raycast(targetTransform.position, direction, collisionDistance, collisionLayerMask))
                 {
                     blocked = false;
                 }

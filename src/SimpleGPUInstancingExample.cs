@@ -11,7 +11,7 @@ public class SimpleGPUInstancingExample : MonoBehaviour
         InstancedMaterial.enableInstancing = true;
 
         float radius = 4;
-        for (int up = 0; up < 1000; ++up)
+        for (int i = 0; i < 1000; ++i)
         {
             // Copies land in a cube 8 units wide centred at (0, 4, 0), so y runs from 0 to 8.
             Transform newTransform = Instantiate(Prefab, new Vector3(Random.Range(-radius, radius), radius + Random.Range(-radius, radius), Random.Range(-radius, radius)), Quaternion.identity);
