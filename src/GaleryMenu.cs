@@ -87,8 +87,7 @@ public class GaleryMenu : Displayable
         displayGaleryTypes = new DisplayGaleryType[galeries.Length];
         for (int i = 0; i < galeries.Length; i++)
         {
-            var v = Instantiate(elementPrefab, elementParent);
-            displayGaleryTypes[i] = v.GetComponentInChildren<DisplayGaleryType>();
+            displayGaleryTypes[i] = Instantiate(elementPrefab, elementParent).GetComponentInChildren<DisplayGaleryType>();
         }
 
     }

@@ -107,8 +107,7 @@ public class GemDisplay : Displayable
             // the distance, e.g. 120 units apart gives height 120.
             rectTransform_Lign.position = rectTransform_Group.position;
 
-            Vector2 scale = new Vector2(rectTransform_Lign.sizeDelta.x, Vector2.Distance(rectTransform_Lign.position, targetRectTransform.position));
-            rectTransform_Lign.sizeDelta = scale;
+            rectTransform_Lign.sizeDelta = new Vector2(rectTransform_Lign.sizeDelta.x, Vector2.Distance(rectTransform_Lign.position, targetRectTransform.position));
 
             if (timer >= duration)
             {

@@ -173,9 +173,7 @@ public class LanguageManager : TextParser
 
     LanguageType GetSystemLanguage()
     {
-        var l = Application.systemLanguage;
-
-        switch (l)
+        switch (Application.systemLanguage)
         {
             case SystemLanguage.French:
                 {

@@ -83,7 +83,7 @@ public class Lemming : Fallable
         // Runs the Fallable falling check here because the manager drives this update.
         base.Update();
 
-        if (Physics.Raycast(bodyTransform.position, GetTransform.forward, out RaycastHit hit, collisionDistance, layerMask))
+        if (Physics.Raycast(bodyTransform.position, GetTransform.forward, out _, collisionDistance, layerMask))
         {
             Tween.Bounce(GetTransform);
             audioSource.Play();

@@ -58,9 +58,7 @@ public class LemmingSpawner : Triggerable
                     obj.transform.position = transform.position;
                     obj.transform.forward = transform.forward;
 
-                    var lem = obj.GetComponent<Lemming>();
-
-                    lem.Spawn();
+                    obj.GetComponent<Lemming>().Spawn();
 
                     obj.SetActive(true);
 

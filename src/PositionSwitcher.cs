@@ -107,8 +107,7 @@ public class PositionSwitcher : Activable
             return;
         }
 
-        Vector3 pos = transform.position;
-        Vector3 screenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(pos);
+        Vector3 screenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(transform.position);
         // 180 is the widest possible angle, so a missing neighbour can never win the comparison.
         float angleToPos = 180;
         float angleToNeg = 180;
