@@ -86,7 +86,7 @@ public class CameraBehavior : MonoBehaviour
         
         // Point rotationDistance units from the player toward the WayPoint, for example 2 units
         // ahead with the default.
-        Vector3 dir = Player.Instance.GetTransform.position + (WayPoint.Instance.transform.position - Player.Instance.GetTransform.position).normalized * rotationDistance;
+        Vector3 lookAheadPoint = Player.Instance.GetTransform.position + (WayPoint.Instance.transform.position - Player.Instance.GetTransform.position).normalized * rotationDistance;
 
         if (followingPlayer)
         {
@@ -100,7 +100,7 @@ public class CameraBehavior : MonoBehaviour
             }
             else
             {
-                _transform.position = Vector3.Lerp(_transform.position, dir + currDecal * distance, speed * Time.deltaTime);
+                _transform.position = Vector3.Lerp(_transform.position, lookAheadPoint + currDecal * distance, speed * Time.deltaTime);
             }
         }
         else

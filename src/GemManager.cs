@@ -126,8 +126,8 @@ public class GemManager : MonoBehaviour
             // Each horizontal axis falls in [-1, 1] and is scaled by gem_MaxDistanceToCenter. With
             // 3, a gem lands up to 3 units away on each axis, so a diagonal drop reaches about
             // 4.24.
-            var randomSphere = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
-            gems[0].Drop(randomSphere * gem_MaxDistanceToCenter);
+            var randomOffset = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
+            gems[0].Drop(randomOffset * gem_MaxDistanceToCenter);
 
             yield return new WaitForSeconds(gem_TimeBetweenGems);
 

@@ -87,21 +87,19 @@ public class Particle : MonoBehaviour
         // wherever the particle already is.
         if (!straightRotation)
         {
-            Vector3 pos = _transform.position;
-
             Quaternion rot = Quaternion.AngleAxis(currentRotationSpeed * Time.deltaTime, rotationAxis);
-            Vector3 _pos = pos - TargetPosition;
-            _pos = rot * _pos;
+            Vector3 offset = _transform.position - TargetPosition;
+            offset = rot * offset;
 
             if (!nearTarget)
             {
                 // With regroupToCenterAmount 0.2 and currentDistance 1, the target point sits 0.2
                 // units from the target.
-                targetPoint = TargetPosition + _pos.normalized * currentDistance * regroupToCenterAmount;
+                targetPoint = TargetPosition + offset.normalized * currentDistance * regroupToCenterAmount;
             }
             else
             {
-                targetPoint = TargetPosition + _pos.normalized * currentDistance;
+                targetPoint = TargetPosition + offset.normalized * currentDistance;
             }
         }
         else

@@ -116,16 +116,16 @@ public class PositionSwitcher : Activable
         if (posIndex < blocker_Anchors.Length)
         {
             Vector3 checkPos = blocker_Anchors[posIndex].position;
-            Vector3 checkScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(checkPos)-screenPos;
-            angleToPos = Vector3.Angle(dir, checkScreenPos);
+            Vector3 checkScreenDir = CameraBehavior.Instance._camera.WorldToScreenPoint(checkPos)-screenPos;
+            angleToPos = Vector3.Angle(dir, checkScreenDir);
         }
 
         int negIndex = currIndex - 1;
         if (negIndex >= 0)
         {
             Vector3 checkPos = blocker_Anchors[negIndex].position;
-            Vector3 checkScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(checkPos)-screenPos;
-            angleToNeg = Vector3.Angle(dir, checkScreenPos);
+            Vector3 checkScreenDir = CameraBehavior.Instance._camera.WorldToScreenPoint(checkPos)-screenPos;
+            angleToNeg = Vector3.Angle(dir, checkScreenDir);
         }
 
         // The swipe must point nearer the next anchor than the previous one and within
