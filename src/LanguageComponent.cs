@@ -44,9 +44,7 @@ public class LanguageComponent : MonoBehaviour
             // first character upper-cased, e.g. "play" becomes "Play".
             if (s.Length > 2)
             {
-                string maj = s.Remove(1).ToUpper();
-                string so = s.Remove(0, 1);
-                target.text = maj + so;
+                target.text = s.Remove(1).ToUpper() + s.Remove(0, 1);
             } else
             {
                 target.text = s;

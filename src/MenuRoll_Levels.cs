@@ -56,8 +56,7 @@ public class MenuRoll_Levels : MenuRoll
             // With debugArtWork set, locked levels can be chosen anyway.
             if (!ArtWorkLoader.Instance.debugArtWork)
             {
-                string result = LanguageManager.Instance.GetContent("_menu_unlockLevel");
-                ArtWorkFeedback.Instance.Display(result);
+                ArtWorkFeedback.Instance.Display(LanguageManager.Instance.GetContent("_menu_unlockLevel"));
                 return;
             }
         }
