@@ -217,7 +217,7 @@ public class RaisableBlock : Activable
     public override void Fill()
     {
         // Three gems is the cap, matching Max as the fourth level.
-        if (gems.Count == 3)
+        if (gems.Count == (int)LevelType.Max)
             return;
         base.Fill();
     }
