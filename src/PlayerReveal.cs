@@ -34,7 +34,7 @@ public class PlayerReveal : MonoBehaviour
     {
         if (!stopped)
         {
-            // Frame-rate dependent easing; speed * deltaTime above 1 overshoots.
+            // Frame-rate dependent easing; Lerp clamps the factor at 1, which lands on the player.
             _transform.position = Vector3.Lerp(_transform.position, Player.Instance.GetTransform.position, speed * Time.deltaTime);
         }
     }
