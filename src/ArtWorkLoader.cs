@@ -148,7 +148,7 @@ public class ArtWorkLoader : TextParser
     {
         string view = str;
 
-        bool starter = false;
+        bool italicsOpen = false;
         // Each '$' alternately opens and closes italics, e.g. "a $b$ c" becomes "a <i>b</i> c". An
         // odd count leaves the last <i> without a closing tag.
         while (view.Contains("$"))
@@ -157,15 +157,15 @@ public class ArtWorkLoader : TextParser
 
             view = view.Remove(index, 1);
 
-            if (starter == false)
+            if (italicsOpen == false)
             {
                 view = view.Insert(index, "<i>");
-                starter = true;
+                italicsOpen = true;
             }
             else
             {
                 view = view.Insert(index, "</i>");
-                starter = false;
+                italicsOpen = false;
             }
         }
         return view;

@@ -5,7 +5,7 @@ public class BonusPlatform : Activable
     public float speed = 2;
     bool lerping;
 
-    float f;
+    float materialize;
 
     public override void Start()
     {
@@ -21,10 +21,10 @@ public class BonusPlatform : Activable
         {
             // Closes a speed * dt share of the remaining gap each frame, for example 2 * 0.016 ≈
             // 3%.
-            f = Mathf.Lerp(f, 1, speed * Time.deltaTime);
-            targetRenderer.material.SetFloat("_Materialize", f);
+            materialize = Mathf.Lerp(materialize, 1, speed * Time.deltaTime);
+            targetRenderer.material.SetFloat("_Materialize", materialize);
 
-            if (f >= 1)
+            if (materialize >= 1)
             {
                 targetRenderer.material.SetFloat("_Materialize", 1);
                 lerping = false;

@@ -27,9 +27,9 @@ public class LemmingManager : MonoBehaviour
     private void Update()
     {
         // A walker disabled in this loop would change the list while it is being iterated.
-        foreach (var v in lemmings)
+        foreach (var lemming in lemmings)
         {
-            v.UpdateBehavior();
+            lemming.UpdateBehavior();
         }
     }
 

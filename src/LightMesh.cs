@@ -163,7 +163,7 @@ public class LightMesh : MonoBehaviour
         // The two anchors turn in opposite directions because the sign flips after each pass.
         Vector3 dirToRot = Vector3.up * anglePerIteration * Time.deltaTime;
 
-        int i2 = 0;
+        int vertexIndex = 0;
 
         for (int i = 0; i < 2; i++)
         {
@@ -176,8 +176,8 @@ public class LightMesh : MonoBehaviour
             {
                 t.Rotate(dirToRot * speedTimers[i] * speedMultiplier, Space.Self);
 
-                vertices[i2] = hit.point;
-                vertices[i2 + 1] = hit.point + t.forward * meshLenght;
+                vertices[vertexIndex] = hit.point;
+                vertices[vertexIndex + 1] = hit.point + t.forward * meshLenght;
 
                 if (!foundPoint[i])
                 {
@@ -198,11 +198,11 @@ public class LightMesh : MonoBehaviour
                 // On a miss it turns back and keeps the previous distance, so the edge slides
                 // without jumping.
                 t.Rotate(-dirToRot * speedTimers[i] * speedMultiplier, Space.Self);
-                float dist = Vector3.Distance(t.position, vertices[i2]);
+                float dist = Vector3.Distance(t.position, vertices[vertexIndex]);
 
-                vertices[i2] = t.position + t.forward * dist;
+                vertices[vertexIndex] = t.position + t.forward * dist;
 
-                vertices[i2 + 1] = vertices[i2] + t.forward * meshLenght;
+                vertices[vertexIndex + 1] = vertices[vertexIndex] + t.forward * meshLenght;
 
                 // The renderer is hidden only after an anchor has missed for maxSpeedTimer
                 // seconds.
@@ -226,7 +226,7 @@ public class LightMesh : MonoBehaviour
 
             }
 
-            i2 += 2;
+            vertexIndex += 2;
 
             dirToRot *= -1;
         }

@@ -240,20 +240,20 @@ public class RaisableBlock : Activable
 
         // Points two units up and down the block's axis give on-screen directions to compare
         // swipes against.
-        Vector3 v = transform.position + transform.up * 2;
-        Vector3 d = transform.position - transform.up * 2;
+        Vector3 upPoint = transform.position + transform.up * 2;
+        Vector3 downPoint = transform.position - transform.up * 2;
 
-        Vector3 vScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(v); //point d'écran du point avant du rb.
-        Vector3 dScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(d); //point d'écran du point arrière du rb.
+        Vector3 upScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(upPoint); //point d'écran du point avant du rb.
+        Vector3 downScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(downPoint); //point d'écran du point arrière du rb.
 
-        Vector3 vDir = (vScreenPos - rbScreenPos);
-        Vector3 dDir = (dScreenPos - rbScreenPos);
+        Vector3 upDir = (upScreenPos - rbScreenPos);
+        Vector3 downDir = (downScreenPos - rbScreenPos);
 
-        if (Vector3.Angle(dir, vDir) < swipeAngle)
+        if (Vector3.Angle(dir, upDir) < swipeAngle)
         {
             Fill();
         }
-        else if (Vector3.Angle(dir, dDir) < swipeAngle)
+        else if (Vector3.Angle(dir, downDir) < swipeAngle)
         {
             Absorb();
         }
