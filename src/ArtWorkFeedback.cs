@@ -158,7 +158,6 @@ public class ArtWorkFeedback : MonoBehaviour
         string colorName = ColorUtility.ToHtmlStringRGBA(textColor);
 
         // ToHtmlStringRGBA returns eight hex digits without '#', so the prefix is added here.
-        string str = LanguageManager.Instance.GetContent("_menu_artwork_locked") + " <color=#" + colorName + "> " + galeryName + "</color>";
-        Display(str, false);
+        Display(LanguageManager.Instance.GetContent("_menu_artwork_locked") + " <color=#" + colorName + "> " + galeryName + "</color>", false);
     }
 }

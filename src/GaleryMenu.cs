@@ -74,8 +74,7 @@ public class GaleryMenu : Displayable
     void SelectDelay()
     {
         Hide();
-        Galery[] galeries = ArtWorkLoader.Instance.galeries;
-        ArtWorkMenu.Instance.Display(selectionIndex, galeries[selectionIndex]);
+        ArtWorkMenu.Instance.Display(selectionIndex, ArtWorkLoader.Instance.galeries[selectionIndex]);
         Transition.Instance.FadeOut();
     }
 

@@ -116,8 +116,7 @@ public class LanguageManager : TextParser
             language_id.id = line[index];
             for (int i = 0; i < amountPerID; i++)
             {
-                LanguageType type = (LanguageType)i;
-                language_id.SetLanguage(type, line[index + (i + 1)]);
+                language_id.SetLanguage((LanguageType)i, line[index + (i + 1)]);
             }
 
             languageIDs.Add(language_id);

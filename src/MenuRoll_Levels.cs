@@ -44,8 +44,7 @@ public class MenuRoll_Levels : MenuRoll
         for (int i = 0; i < menuElements.Length; i++)
         {
             // The card with index 2 reads "<stair text> 03" in upper case.
-            string result = LanguageManager.Instance.GetContent("_menu_stair") + " 0" + (menuElements[i].index + 1);
-            menuElements[i].subtitle_Text.text = result.ToUpper();
+            menuElements[i].subtitle_Text.text = (LanguageManager.Instance.GetContent("_menu_stair") + " 0" + (menuElements[i].index + 1)).ToUpper();
         }
     }
 

@@ -76,8 +76,7 @@ public class PopupInfo_Trigger : MonoBehaviour
     /// </summary>
     void UpdateID()
     {
-        string currentLevelName = LoadingManager.GetCurrentLevelName();
-        languageID = "TUTO_" + currentLevelName + "_" + (id+1);
+        languageID = "TUTO_" + LoadingManager.GetCurrentLevelName() + "_" + (id+1);
 
         if(!LanguageManager.Instance.CheckIfIDExists(languageID))
         {

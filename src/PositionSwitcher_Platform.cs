@@ -47,8 +47,7 @@ public class PositionSwitcher_Platform : PositionSwitcher
         {
             if(hit.collider.gameObject == this.gameObject)
             {
-                string str = LanguageManager.Instance.GetContent("_ingame_samePlatform");
-                PopupInfo.Instance.Display(str, this.transform, 1);
+                PopupInfo.Instance.Display(LanguageManager.Instance.GetContent("_ingame_samePlatform"), this.transform, 1);
                 return true;
             }
         }

@@ -41,8 +41,7 @@ public class Step : MonoBehaviour {
         float x = Random.Range(-rD.x, rD.x);
         float y = Random.Range(-rD.y, rD.y);
         float z = Random.Range(-rD.z, rD.z);
-        Vector3 randomV3 = new Vector3(x, y, z);
-        flipTransform.Translate(randomV3, Space.Self);
+        flipTransform.Translate(new Vector3(x, y, z), Space.Self);
 
         int RandomAngleSide = Random.Range(0, 4);
         // Picks 0 to 3 quarter turns, so 0, 90, 180 or 270 degrees.
