@@ -74,8 +74,8 @@ public class ArtWorkDescription : Displayable
         {
             scrollRect.verticalNormalizedPosition += TouchManager.GetInputDirection().y * scrollSpeed * Time.deltaTime;
 
-            // The fade overlay shows while there is content above the bottom edge (normalized y
-            // greater than buffer).
+            // The fade overlay shows while more content lies below the view (normalized y, 0 at
+            // the bottom, greater than buffer).
             if (scrollRect.normalizedPosition.y > buffer)
             {
                 fadeImage.color = Color.Lerp(fadeImage.color, Color.white, 3 * Time.deltaTime);
