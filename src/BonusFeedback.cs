@@ -42,9 +42,9 @@ public class BonusFeedback : Displayable
     {
         TouchManager.Instance.Lock();
         Hide();
-        ArtWorkInfo a = ArtWorkLoader.Instance.GetArtworkInfo(artWorkName);
+        ArtWorkInfo artWorkInfo = ArtWorkLoader.Instance.GetArtworkInfo(artWorkName);
 
-        if (a == null)
+        if (artWorkInfo == null)
         {
             Debug.LogError("couldn't find artwork : " + artWorkName);
             // A missing artwork still opens the panel with an error text, so its hide releases the
@@ -54,7 +54,7 @@ public class BonusFeedback : Displayable
         }
         else
         {
-            ArtWorkDescription.Instance.Display(a);
+            ArtWorkDescription.Instance.Display(artWorkInfo);
         }
     }
 

@@ -49,9 +49,9 @@ public class Gem : MonoBehaviour
         SetNewTarget(boidCenter, boidCenter);
     }
 
-    public void SetNewTarget(Transform c, Transform rC)
+    public void SetNewTarget(Transform center, Transform rotationCenter)
     {
-        gemBoid.SetCenter(c, rC);
+        gemBoid.SetCenter(center, rotationCenter);
     }
 
     public void PickUp()
@@ -101,11 +101,11 @@ public class Gem : MonoBehaviour
         gemBoid.Show();
     }
 
-    public void Hide(float d)
+    public void Hide(float delay)
     {
         // Reschedules the hide; only the latest delay applies.
         CancelInvoke("Hide");
-        Invoke("Hide", d);
+        Invoke("Hide", delay);
     }
     public void Hide()
     {

@@ -57,9 +57,9 @@ public class LemmingEndZone : MonoBehaviour
         transform.DOScale(0f, .5f).SetDelay(.5f);
         GetComponentInChildren<Text>().DOFade(0f, .2f);
         var renderers = GetComponentsInChildren<Renderer>();
-        foreach (var v in renderers)
+        foreach (var renderer in renderers)
         {
-            v.material.DOFade(0f, 1f);
+            renderer.material.DOFade(0f, 1f);
         }
 
         // Destroyed after 1 second, matching the longest fade.

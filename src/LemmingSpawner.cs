@@ -102,11 +102,11 @@ public class LemmingSpawner : Triggerable
         spawning = false;
 
         // Leaving the trigger fades every active walker, which returns them all to the queue.
-        foreach (var v in lemmings)
+        foreach (var lemming in lemmings)
         {
-            if (v.gameObject.activeSelf)
+            if (lemming.gameObject.activeSelf)
             {
-                v.Fade();
+                lemming.Fade();
             }
         }
     }

@@ -273,12 +273,12 @@ public class LightMesh : MonoBehaviour
     private void OnDrawGizmos()
     {
         int i = 0;
-        foreach (var v in anchors)
+        foreach (var anchor in anchors)
         {
             Gizmos.color = Color.white;
-            Gizmos.DrawRay(v.position, v.forward);
+            Gizmos.DrawRay(anchor.position, anchor.forward);
             Gizmos.color = Color.blue;
-            Gizmos.DrawRay(v.position, v.TransformVector(bufferVectors[i]));
+            Gizmos.DrawRay(anchor.position, anchor.TransformVector(bufferVectors[i]));
             i++;
         }
     }

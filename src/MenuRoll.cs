@@ -181,13 +181,13 @@ public class MenuRoll : Displayable
         DisableSelection(disableSwipeDuration);
     }
 
-    void DisableSelection(float f)
+    void DisableSelection(float duration)
     {
         selectionDisabled = true;
         // The latest call decides when selection comes back, even if it is shorter than a lockout
         // already running.
         CancelInvoke("EnableSelection");
-        Invoke("EnableSelection", f);
+        Invoke("EnableSelection", duration);
     }
 
     void EnableSelection()
