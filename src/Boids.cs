@@ -211,8 +211,7 @@ public class Boids : MonoBehaviour
 
                 // The capture test measures from rotationCenter, while the ring is built around
                 // center or the trail point; the two can differ.
-                float rotationCenter_distance = Vector3.Distance(pos, rotationCenterPos);
-                nearRotationCenter = rotationCenter_distance < rotationDistance;
+                nearRotationCenter = Vector3.Distance(pos, rotationCenterPos) < rotationDistance;
 
                 if (nearRotationCenter)
                 {

@@ -115,16 +115,14 @@ public class PositionSwitcher : Activable
         int posIndex = currIndex + 1;
         if (posIndex < blocker_Anchors.Length)
         {
-            Vector3 checkPos = blocker_Anchors[posIndex].position;
-            Vector3 checkScreenDir = CameraBehavior.Instance._camera.WorldToScreenPoint(checkPos)-screenPos;
+            Vector3 checkScreenDir = CameraBehavior.Instance._camera.WorldToScreenPoint(blocker_Anchors[posIndex].position)-screenPos;
             angleToPos = Vector3.Angle(dir, checkScreenDir);
         }
 
         int negIndex = currIndex - 1;
         if (negIndex >= 0)
         {
-            Vector3 checkPos = blocker_Anchors[negIndex].position;
-            Vector3 checkScreenDir = CameraBehavior.Instance._camera.WorldToScreenPoint(checkPos)-screenPos;
+            Vector3 checkScreenDir = CameraBehavior.Instance._camera.WorldToScreenPoint(blocker_Anchors[negIndex].position)-screenPos;
             angleToNeg = Vector3.Angle(dir, checkScreenDir);
         }
 
