@@ -123,9 +123,8 @@ public class GemManager : MonoBehaviour
     {
         while (Instance.gems.Count > 0)
         {
-            // Each horizontal axis falls in [-1, 1] and is scaled by gem_MaxDistanceToCenter. With
-            // 3, a gem lands up to 3 units away on each axis, so a diagonal drop reaches about
-            // 4.24.
+            // Each horizontal axis falls in [-1, 1] and is scaled by gem_MaxDistanceToCenter;
+            // Gem.Drop takes this offset but sends the gem back to its own boid center.
             var randomOffset = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
             gems[0].Drop(randomOffset * gem_MaxDistanceToCenter);
 
