@@ -124,14 +124,14 @@ public class ArtWorkFeedback : MonoBehaviour
         }
 
         // Layouts are rebuilt now so the panel fits the new text on this frame.
-        HorizontalLayoutGroup[] groups = group.GetComponentsInChildren<HorizontalLayoutGroup>();
-        foreach (HorizontalLayoutGroup gr in groups)
+        HorizontalLayoutGroup[] horizontalGroups = group.GetComponentsInChildren<HorizontalLayoutGroup>();
+        foreach (HorizontalLayoutGroup gr in horizontalGroups)
         {
             LayoutRebuilder.ForceRebuildLayoutImmediate(gr.GetComponent<RectTransform>());
         }
 
-        VerticalLayoutGroup[] groups2 = group.GetComponentsInChildren<VerticalLayoutGroup>();
-        foreach (VerticalLayoutGroup gr in groups2)
+        VerticalLayoutGroup[] verticalGroups = group.GetComponentsInChildren<VerticalLayoutGroup>();
+        foreach (VerticalLayoutGroup gr in verticalGroups)
         {
             LayoutRebuilder.ForceRebuildLayoutImmediate(gr.GetComponent<RectTransform>());
         }

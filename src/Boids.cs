@@ -94,13 +94,13 @@ public class Boids : MonoBehaviour
     public TrailBoids trail_TargetBoids;
 
     bool visible = false;
-    Vector3 p;
+    Vector3 targetPoint;
     Quaternion q;
     protected float t;
     int boidsPerRotations;
     bool[] nearTarget;
     bool inited = false;
-    Transform b;
+    Transform boid;
     protected bool nearRotationCenter = false;
 
     public virtual void Start()
@@ -189,8 +189,8 @@ public class Boids : MonoBehaviour
 
             for (int i = totalIndex; i < totalIndex + boidsPerRotations; i++)
             {
-                b = _boids[i];
-                pos = b.position;
+                boid = _boids[i];
+                pos = boid.position;
 
                 if (followingTrail)
                 {
@@ -216,28 +216,28 @@ public class Boids : MonoBehaviour
                 if (nearRotationCenter)
                 {
                     // rotate along the ring
-                    p = rctPos + Quaternion.AngleAxis(angles[i], rotationAxis[j]) * (rotationDirections[j] * distances[i]);
+                    targetPoint = rctPos + Quaternion.AngleAxis(angles[i], rotationAxis[j]) * (rotationDirections[j] * distances[i]);
 
-                    b.localScale = Vector3.Lerp(b.localScale, initScale, speed);
-                    b.position = Vector3.Lerp(pos, p, moveSpeeds[i] * t);
+                    boid.localScale = Vector3.Lerp(boid.localScale, initScale, speed);
+                    boid.position = Vector3.Lerp(pos, targetPoint, moveSpeeds[i] * t);
 
                     previousPositions[i] = pos;
                 }
                 else
                 {
-                    forward = b.forward;
+                    forward = boid.forward;
                     // Outside the capture radius the target ring shrinks by regroupToCenterAmount
                     // (0.7 gives 70%). The boid turns its forward toward it by at most targetSpeed
                     // * dt and moves along its previous forward, so it arcs in.
-                    p = rctPos + Quaternion.AngleAxis(angles[i], rotationAxis[j]) * (rotationDirections[j] * distances[i] * regroupToCenterAmount);
+                    targetPoint = rctPos + Quaternion.AngleAxis(angles[i], rotationAxis[j]) * (rotationDirections[j] * distances[i] * regroupToCenterAmount);
 
                     // The factor here is scaleSpeed squared times dt, for example 4 * 4 * 0.016 ≈
                     // 0.26.
-                    b.localScale = Vector3.Lerp(b.localScale, targetScales[i], scaleSpeed * speed);
+                    boid.localScale = Vector3.Lerp(boid.localScale, targetScales[i], scaleSpeed * speed);
 
-                    b.forward = Vector3.MoveTowards(forward, p - pos, targetSpeed_);
+                    boid.forward = Vector3.MoveTowards(forward, targetPoint - pos, targetSpeed_);
 
-                    b.Translate(forward * moveSpeeds[i] * t, Space.World);
+                    boid.Translate(forward * moveSpeeds[i] * t, Space.World);
                 }
 
                 angles[i] += rotationSpeeds[i] * t;
@@ -408,11 +408,11 @@ public class Boids : MonoBehaviour
         }
     }
 
-    public void SetDistance(float f)
+    public void SetDistance(float distance)
     {
         for (int i = 0; i < amount; i++)
         {
-            distances[i] = f;
+            distances[i] = distance;
         }
     }
 
@@ -476,14 +476,14 @@ public class Boids : MonoBehaviour
     }
 
     /// <summary>
-    /// Collapses every radius to f. After delay, RandomizeValues gives new radii, speeds and axes;
+    /// Collapses every radius to distance. After delay, RandomizeValues gives new radii, speeds and axes;
     /// a repeated call restarts the delay.
     /// </summary>
-    public void Wave(float f, float delay)
+    public void Wave(float distance, float delay)
     {
         for (int i = 0; i < amount; i++)
         {
-            distances[i] = f;
+            distances[i] = distance;
         }
 
         CancelInvoke("WaveDelay");

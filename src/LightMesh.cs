@@ -167,17 +167,17 @@ public class LightMesh : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            Transform t = anchors[i];
-            t.position = start;
+            Transform anchor = anchors[i];
+            anchor.position = start;
 
             // On a hit the anchor keeps turning, and speeds up the longer it holds contact, capped
             // at maxSpeedTimer.
-            if (Physics.Raycast(start, t.forward, out hit, meshLenght + 20, layerMask))
+            if (Physics.Raycast(start, anchor.forward, out hit, meshLenght + 20, layerMask))
             {
-                t.Rotate(dirToRot * speedTimers[i] * speedMultiplier, Space.Self);
+                anchor.Rotate(dirToRot * speedTimers[i] * speedMultiplier, Space.Self);
 
                 vertices[vertexIndex] = hit.point;
-                vertices[vertexIndex + 1] = hit.point + t.forward * meshLenght;
+                vertices[vertexIndex + 1] = hit.point + anchor.forward * meshLenght;
 
                 if (!foundPoint[i])
                 {
@@ -197,12 +197,12 @@ public class LightMesh : MonoBehaviour
             {
                 // On a miss it turns back and keeps the previous distance, so the edge slides
                 // without jumping.
-                t.Rotate(-dirToRot * speedTimers[i] * speedMultiplier, Space.Self);
-                float dist = Vector3.Distance(t.position, vertices[vertexIndex]);
+                anchor.Rotate(-dirToRot * speedTimers[i] * speedMultiplier, Space.Self);
+                float dist = Vector3.Distance(anchor.position, vertices[vertexIndex]);
 
-                vertices[vertexIndex] = t.position + t.forward * dist;
+                vertices[vertexIndex] = anchor.position + anchor.forward * dist;
 
-                vertices[vertexIndex + 1] = vertices[vertexIndex] + t.forward * meshLenght;
+                vertices[vertexIndex + 1] = vertices[vertexIndex] + anchor.forward * meshLenght;
 
                 // The renderer is hidden only after an anchor has missed for maxSpeedTimer
                 // seconds.
@@ -260,9 +260,9 @@ public class LightMesh : MonoBehaviour
         hiding = true;
     }
 
-    public void UpdateShaderDistance(float f)
+    public void UpdateShaderDistance(float distance)
     {
-        targetRenderer.material.SetFloat("_Progression", f);
+        targetRenderer.material.SetFloat("_Progression", distance);
     }
 
     public void UpdatePlayerPos()

@@ -36,11 +36,11 @@ public class Step : MonoBehaviour {
         mirrorGrid = GetComponentInParent<MirrorGrid>();
         mirrorGrid.onWrongStep += HandleOnWrongStep;
 
-        Vector3 rD = StepManager.Instance.randomDecal;
+        Vector3 randomDecal = StepManager.Instance.randomDecal;
         // Each axis is offset by up to plus or minus randomDecal.
-        float x = Random.Range(-rD.x, rD.x);
-        float y = Random.Range(-rD.y, rD.y);
-        float z = Random.Range(-rD.z, rD.z);
+        float x = Random.Range(-randomDecal.x, randomDecal.x);
+        float y = Random.Range(-randomDecal.y, randomDecal.y);
+        float z = Random.Range(-randomDecal.z, randomDecal.z);
         flipTransform.Translate(new Vector3(x, y, z), Space.Self);
 
         int RandomAngleSide = Random.Range(0, 4);
