@@ -243,8 +243,8 @@ public class RaisableBlock : Activable
         Vector3 upPoint = transform.position + transform.up * 2;
         Vector3 downPoint = transform.position - transform.up * 2;
 
-        Vector3 upScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(upPoint); //point d'écran du point avant du rb.
-        Vector3 downScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(downPoint); //point d'écran du point arrière du rb.
+        Vector3 upScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(upPoint); //point d'écran du point haut du rb.
+        Vector3 downScreenPos = CameraBehavior.Instance._camera.WorldToScreenPoint(downPoint); //point d'écran du point bas du rb.
 
         Vector3 upDir = (upScreenPos - rbScreenPos);
         Vector3 downDir = (downScreenPos - rbScreenPos);
