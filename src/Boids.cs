@@ -476,8 +476,8 @@ public class Boids : MonoBehaviour
     }
 
     /// <summary>
-    /// Collapses every radius to distance. After delay, RandomizeValues gives new radii, speeds and axes;
-    /// a repeated call restarts the delay.
+    /// Collapses every radius to distance. After delay, RandomizeValues gives new radii, speeds
+    /// and axes; a repeated call restarts the delay.
     /// </summary>
     public void Wave(float distance, float delay)
     {
