@@ -126,8 +126,8 @@ public class PositionSwitcher : Activable
             angleToNeg = Vector3.Angle(dir, checkScreenDir);
         }
 
-        // The swipe must point nearer the next anchor than the previous one and within
-        // angleToSwipe on screen; otherwise the block shakes in place.
+        // A swipe within angleToSwipe of the next anchor, and nearer it than the previous one,
+        // fills; one within angleToSwipe of the previous anchor absorbs; else the block shakes.
         if (angleToPos < angleToNeg && angleToPos < angleToSwipe)
         {
             Fill();
