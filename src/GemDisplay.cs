@@ -76,23 +76,23 @@ public class GemDisplay : Displayable
             }
             // Viewport coordinates (0..1 across the screen) are used directly as anchors, so the
             // group follows the target on screen.
-            Vector2 uiOffset = CameraBehavior.Instance._camera.WorldToViewportPoint(target.position) + (Vector3)decalToTarget_Right;
+            Vector2 groupUIPos = CameraBehavior.Instance._camera.WorldToViewportPoint(target.position) + (Vector3)decalToTarget_Right;
 
             counter_RectTransform.anchoredPosition = Vector3.right * initPosX;
             // Past maxX the counter switches to the target's left side and mirrors its x offset.
-            if (uiOffset.x > maxX)
+            if (groupUIPos.x > maxX)
             {
-                uiOffset = Camera.main.WorldToViewportPoint(target.position) + (Vector3)decalToTarget_Left;
+                groupUIPos = Camera.main.WorldToViewportPoint(target.position) + (Vector3)decalToTarget_Left;
                 counter_RectTransform.anchoredPosition = Vector3.right * -initPosX;
             }
 
             // Keeps the group between minY and maxY vertically.
-            uiOffset.y = Mathf.Clamp(uiOffset.y, minY, maxY);
+            groupUIPos.y = Mathf.Clamp(groupUIPos.y, minY, maxY);
 
 
             // whole stuff
-            rectTransform_Group.anchorMin = new Vector2(uiOffset.x, uiOffset.y);
-            rectTransform_Group.anchorMax = new Vector2(uiOffset.x, uiOffset.y);
+            rectTransform_Group.anchorMin = new Vector2(groupUIPos.x, groupUIPos.y);
+            rectTransform_Group.anchorMax = new Vector2(groupUIPos.x, groupUIPos.y);
 
             // target
             Vector2 targetUIPos = Camera.main.WorldToViewportPoint(target.position);
